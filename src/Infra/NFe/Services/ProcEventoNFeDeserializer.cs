@@ -1,0 +1,34 @@
+using Infra.NFe.EventoGenerico.procEventoNFe;
+using System.IO;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace Infra.NFe.Services
+{
+    public static class ProcEventoNFeDeserializer
+    {
+        /// <summary>
+        /// Parses the XML into a TProcEvento. Malformed XML throws from LoadXml before the
+        /// serializer runs.
+        /// </summary>
+        public static TProcEvento Deserialize(string xmlString)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(xmlString);
+
+            MemoryStream xmlStream = new MemoryStream();
+            doc.Save(xmlStream);
+            xmlStream.Position = 0;
+
+            XmlTextReader reader = new XmlTextReader(xmlStream);
+            // With no resolver, external entities and DTDs are not fetched while reading.
+            reader.XmlResolver = null;
+
+            XmlSerializer serializer = new XmlSerializer(typeof(TProcEvento));
+            var resEvento2 = (TProcEvento)serializer.Deserialize(reader);
+
+            return resEvento2;
+        }
+    }
+}

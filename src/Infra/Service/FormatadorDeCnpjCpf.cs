@@ -1,0 +1,50 @@
+using System.Text.RegularExpressions;
+using Infra.TypeExtension;
+
+namespace Infra.Service
+{
+    public class FormatadorDeCnpjCpf
+    {
+        public string Formata(string cnpjCpf)
+        {
+            if (cnpjCpf == null)
+            {
+                return string.Empty;
+            }
+
+            // Dispatch is on length only; digits are not checked, so "12345678901234" becomes
+            // "12.345.678/9012-34".
+            if (cnpjCpf.Length == 14)
+            {
+                return formataCnpj(cnpjCpf);
+            }
+
+            if (cnpjCpf.Length == 11)
+            {
+                return formataCpf(cnpjCpf);
+            }
+
+            // Any length other than 14 or 11 is returned unchanged, so input that is already
+            // punctuated (18 or 14 characters) comes back as it was.
+            return cnpjCpf;
+        }
+
+        public string RemoveFormatacao(string cnpjCpf)
+        {
+            // Removes every non-digit character, so "123.456.789-01" becomes "12345678901".
+            var regex = new Regex(@"[^\d]");
+
+            return regex.Replace(cnpjCpf, "");
+        }
+
+        private string formataCnpj(string cnpj)
+        {
+            return cnpj.Formatted(@"##.###.###/####-##");
+        }
+
+        private string formataCpf(string cpf)
+        {
+            return cpf.Formatted(@"###.###.###-##");
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Sharp.Infra.Comm
+{
+    public interface IUsbCommEvents
+    {
+        void OnConnected();
+
+        void OnDisconnected();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Sharp.Infra.Common
+{
+    public interface IValueDisplayable : IDisplayableMember
+    {
+        object Value { get; }
+    }
+}
