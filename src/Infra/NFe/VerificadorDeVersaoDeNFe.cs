@@ -6,14 +6,14 @@ namespace Infra.NFe
 {
     public class VerificadorDeVersaoDeNFe
     {
-        readonly List<Type> versoesSuportadas = new List<Type>() {
+        readonly List<System.Type> versoesSuportadas = new List<System.Type>() {
             typeof(nfe200.TNFeInfNFe),
             typeof(nfe310.TNFeInfNFe),
             typeof(nfe400.TNFeInfNFe)
         };
 
 
-        public bool IsVersaoSuportada(Type versao)
+        public bool IsVersaoSuportada(System.Type versao)
         {
             return versoesSuportadas.Contains(versao);
         }

@@ -6,13 +6,12 @@ namespace Infra.Service
     using System.Linq;
     using System.Reflection;
     using System.Text;
-    using NPOI.SS.Formula.Functions;
 
     /// <summary>
     /// Matches an object against a search text by reading its public properties through reflection;
     /// true on the first property that matches.
     /// </summary>
-    public class ComparadorDeTexto
+    public class ComparadorDeTexto<T>
     {
         public bool Compara(T c, IEnumerable<string> searchPropertiesNames, string currentTextToSearch)
         {

@@ -16,15 +16,30 @@ namespace Infra.Service
         private static readonly byte[] Gif89A = new byte[] { 0x47, 0x49, 0x46, 0x38, 0x39, 0x61 };
         private static readonly byte[] jpg = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0x00, 0x10, 0x4A, 0x46, 0x49, 0x46, 0x00, 0x01 };
         private static readonly byte[] tiff = new byte[] { 0x4D, 0x4D, 0x00, 0x2A };
+        private static readonly byte[] xml = new byte[] { 0x3C, 0x3F, 0x78, 0x6D, 0x6C };
 
         public bool IsXml(byte[] file)
         {
-            return true;
+            try
+            {
+                return xml.SequenceEqual(file.Take(xml.Length));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public bool IsPdf(byte[] file)
         {
-            return true;
+            try
+            {
+                return pdf.SequenceEqual(file.Take(pdf.Length));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public bool IsPng(byte[] file)

@@ -39,12 +39,12 @@ namespace Infra.Service
 
         private string formataCnpj(string cnpj)
         {
-            return cnpj.Formatted(@"##.###.###/####-##");
+            return cnpj.Format(@"##.###.###/####-##");
         }
 
         private string formataCpf(string cpf)
         {
-            return cpf.Formatted(@"###.###.###-##");
+            return cpf.Format(@"###.###.###-##");
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Infra.TypeExtension
         /// <summary>
         /// Index of the last element, or -1 for a null or empty list.
         /// </summary>
-        public static int LastIndex(this List<NPOI.SS.Formula.Functions.T> source)
+        public static int LastIndex<T>(this List<T> source)
         {
             if (source == null || source.Count == 0)
                 return -1;
