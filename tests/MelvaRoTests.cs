@@ -10,21 +10,24 @@ namespace Tests
         [Fact]
         public void RetDistDFeInt_DecompressesOrThrowsOnRejection()
         {
-            var ret = new RetDistDFeInt(NFeTests.RetDist(138, "Documento localizado"));
+            using (new PtBr())
+            {
+                var ret = new RetDistDFeInt(NFeTests.RetDist(138, "Documento localizado"));
 
-            Assert.Equal(new DateTime(2026, 12, 14, 10, 20, 30), ret.DhResp);
-            Assert.Equal(250, ret.MaxNsu);
-            Assert.Equal(2, ret.Lote.DocsZip.Count);
-            Assert.Equal("000000000000101", ret.Lote.DocsZip[0].Nsu);
-            Assert.Equal("resNFe_v1.01.xsd", ret.Lote.DocsZip[0].Schema);
-            Assert.Equal(NFeTests.ResNFe, ret.Lote.DocsZip[0].Documento);
-            Assert.Equal("resEvento_v1.01.xsd", ret.Lote.DocsZip[1].Schema);
-            Assert.Equal(NFeTests.ResEvento, ret.Lote.DocsZip[1].Documento);
+                Assert.Equal(new DateTime(2026, 12, 14, 10, 20, 30), ret.DhResp);
+                Assert.Equal(250, ret.MaxNsu);
+                Assert.Equal(2, ret.Lote.DocsZip.Count);
+                Assert.Equal("000000000000101", ret.Lote.DocsZip[0].Nsu);
+                Assert.Equal("resNFe_v1.01.xsd", ret.Lote.DocsZip[0].Schema);
+                Assert.Equal(NFeTests.ResNFe, ret.Lote.DocsZip[0].Documento);
+                Assert.Equal("resEvento_v1.01.xsd", ret.Lote.DocsZip[1].Schema);
+                Assert.Equal(NFeTests.ResEvento, ret.Lote.DocsZip[1].Documento);
 
-            var e = Assert.Throws<Exception>(() => new RetDistDFeInt(NFeTests.RetDist(589, "Rejeição: NSU informado superior ao maior NSU")));
-            Assert.Equal("589 - Rejeição: NSU informado superior ao maior NSU", e.Message);
-            Assert.Equal("137 - Nenhum documento localizado",
-                Assert.Throws<Exception>(() => new RetDistDFeInt(NFeTests.RetDist(137, "Nenhum documento localizado"))).Message);
+                var e = Assert.Throws<Exception>(() => new RetDistDFeInt(NFeTests.RetDist(589, "Rejeição: NSU informado superior ao maior NSU")));
+                Assert.Equal("589 - Rejeição: NSU informado superior ao maior NSU", e.Message);
+                Assert.Equal("137 - Nenhum documento localizado",
+                    Assert.Throws<Exception>(() => new RetDistDFeInt(NFeTests.RetDist(137, "Nenhum documento localizado"))).Message);
+            }
         }
 
         [Fact]

@@ -86,33 +86,36 @@ namespace Tests
         [Fact]
         public void DeclaracaoDeImportacaoDeserializer_ReadsDeclarations()
         {
-            var leitor = new DeclaracaoDeImportacaoDeserializer();
-            var dis = leitor.DesserializaDeclaracoes(new[] {
-                "#DI", "nDI=2612345", "dDI=2026-12-01", "UFDesemb=SP", "",
-                "#ADI", "nAdicao=1", "nSeqAdic=1", "cFabricante=FAB1",
-                "#adi", "nAdicao=2", "nSeqAdic=1", "vDescDI=5.00",
-                "#II", "vBC=100.00", "vII=10.00", "vIOF=1.00", "xyz=1",
-                "#DI", "nDI=2612346" });
+            using (new PtBr())
+            {
+                var leitor = new DeclaracaoDeImportacaoDeserializer();
+                var dis = leitor.DesserializaDeclaracoes(new[] {
+                    "#DI", "nDI=2612345", "dDI=2026-12-01", "UFDesemb=SP", "",
+                    "#ADI", "nAdicao=1", "nSeqAdic=1", "cFabricante=FAB1",
+                    "#adi", "nAdicao=2", "nSeqAdic=1", "vDescDI=5.00",
+                    "#II", "vBC=100.00", "vII=10.00", "vIOF=1.00", "xyz=1",
+                    "#DI", "nDI=2612346" });
 
-            Assert.Equal(2, dis.Count);
-            Assert.Equal("2612345", dis[0].nDI);
-            Assert.Equal("SP", dis[0].UFDesemb);
-            Assert.Equal(new[] { "1", "2" }, dis[0].Adicoes.ConvertAll(a => a.nAdicao));
-            Assert.Equal("FAB1", dis[0].Adicoes[0].cFabricante);
-            Assert.Equal("5.00", dis[0].Adicoes[1].vDescDI);
-            Assert.Equal("100.00", dis[0].Imposto.vBC);
-            Assert.Equal("10.00", dis[0].Imposto.vII);
-            Assert.Equal("2612346", dis[1].nDI);
-            Assert.Empty(dis[1].Adicoes);
-            Assert.Null(dis[1].Imposto);
-            Assert.Empty(leitor.DesserializaDeclaracoes(new string[0]));
+                Assert.Equal(2, dis.Count);
+                Assert.Equal("2612345", dis[0].nDI);
+                Assert.Equal("SP", dis[0].UFDesemb);
+                Assert.Equal(new[] { "1", "2" }, dis[0].Adicoes.ConvertAll(a => a.nAdicao));
+                Assert.Equal("FAB1", dis[0].Adicoes[0].cFabricante);
+                Assert.Equal("5.00", dis[0].Adicoes[1].vDescDI);
+                Assert.Equal("100.00", dis[0].Imposto.vBC);
+                Assert.Equal("10.00", dis[0].Imposto.vII);
+                Assert.Equal("2612346", dis[1].nDI);
+                Assert.Empty(dis[1].Adicoes);
+                Assert.Null(dis[1].Imposto);
+                Assert.Empty(leitor.DesserializaDeclaracoes(new string[0]));
 
-            Assert.EndsWith("Falta a tag #DI", Assert.Throws<Exception>(
-                () => leitor.DesserializaDeclaracoes(new[] { "nDI=1", "#DI" })).Message);
-            Assert.EndsWith("Falta a tag #adi", Assert.Throws<Exception>(
-                () => leitor.DesserializaDeclaracoes(new[] { "#DI", "#ADI", "#DI", "nAdicao=1" })).Message);
-            Assert.EndsWith("Falta a tag #II", Assert.Throws<Exception>(
-                () => leitor.DesserializaDeclaracoes(new[] { "#DI", "#ADI", "vBC=1" })).Message);
+                Assert.EndsWith("Falta a tag #DI", Assert.Throws<Exception>(
+                    () => leitor.DesserializaDeclaracoes(new[] { "nDI=1", "#DI" })).Message);
+                Assert.EndsWith("Falta a tag #adi", Assert.Throws<Exception>(
+                    () => leitor.DesserializaDeclaracoes(new[] { "#DI", "#ADI", "#DI", "nAdicao=1" })).Message);
+                Assert.EndsWith("Falta a tag #II", Assert.Throws<Exception>(
+                    () => leitor.DesserializaDeclaracoes(new[] { "#DI", "#ADI", "vBC=1" })).Message);
+            }
         }
 
         internal static string GZipBase64(string text)
@@ -140,24 +143,27 @@ namespace Tests
         [Fact]
         public void RetDistDFeInt_DecompressesEachDocument()
         {
-            var ret = new RetDistDFeInt(RetDist(138, "Documento localizado"));
+            using (new PtBr())
+            {
+                var ret = new RetDistDFeInt(RetDist(138, "Documento localizado"));
 
-            Assert.Equal(138, ret.CStat);
-            Assert.Equal(new DateTime(2026, 12, 14, 10, 20, 30), ret.DhResp);
-            Assert.Equal(102, ret.UltNsu);
-            Assert.Equal(250, ret.MaxNsu);
-            Assert.False(ret.IsRejeicao);
-            Assert.Equal(2, ret.Lote.DocsZip.Count);
-            Assert.Equal("000000000000101", ret.Lote.DocsZip[0].Nsu);
-            Assert.Equal("resNFe_v1.01.xsd", ret.Lote.DocsZip[0].Schema);
-            Assert.Equal(ResNFe, ret.Lote.DocsZip[0].Documento);
-            Assert.Equal("000000000000102", ret.Lote.DocsZip[1].Nsu);
-            Assert.Equal(ResEvento, ret.Lote.DocsZip[1].Documento);
+                Assert.Equal(138, ret.CStat);
+                Assert.Equal(new DateTime(2026, 12, 14, 10, 20, 30), ret.DhResp);
+                Assert.Equal(102, ret.UltNsu);
+                Assert.Equal(250, ret.MaxNsu);
+                Assert.False(ret.IsRejeicao);
+                Assert.Equal(2, ret.Lote.DocsZip.Count);
+                Assert.Equal("000000000000101", ret.Lote.DocsZip[0].Nsu);
+                Assert.Equal("resNFe_v1.01.xsd", ret.Lote.DocsZip[0].Schema);
+                Assert.Equal(ResNFe, ret.Lote.DocsZip[0].Documento);
+                Assert.Equal("000000000000102", ret.Lote.DocsZip[1].Nsu);
+                Assert.Equal(ResEvento, ret.Lote.DocsZip[1].Documento);
 
-            Assert.Null(new RetDistDFeInt(RetDist(137, "Nenhum documento localizado")).Lote);
-            var rejeitada = new RetDistDFeInt(RetDist(589, "Rejeicao: NSU informado superior ao maior NSU"));
-            Assert.True(rejeitada.IsRejeicao);
-            Assert.Null(rejeitada.Lote);
+                Assert.Null(new RetDistDFeInt(RetDist(137, "Nenhum documento localizado")).Lote);
+                var rejeitada = new RetDistDFeInt(RetDist(589, "Rejeicao: NSU informado superior ao maior NSU"));
+                Assert.True(rejeitada.IsRejeicao);
+                Assert.Null(rejeitada.Lote);
+            }
         }
 
         static string RetEvento(string xMotivo) =>
