@@ -259,9 +259,6 @@ namespace Infra.Type
 
                 if (toNotSerach.Any())
                 {
-                    // List<T>.Reverse flips in place, so the kept items are appended in reverse of
-                    // the order they were taken.
-                    toNotSerach.Reverse();
                     result.AddRange(toNotSerach);
                 }
 
@@ -318,7 +315,6 @@ namespace Infra.Type
 
                 if (toNotSerach.Any())
                 {
-                    toNotSerach.Reverse();
                     result.AddRange(toNotSerach);
                 }
 
