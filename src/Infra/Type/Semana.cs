@@ -84,8 +84,6 @@ namespace Infra.Type
             //Quando o domingo for de outro ano então pára, pois é a primeira semana desse ano.
             while (primeiroDomingo.Year == ano)
             {
-                // Bounds fall at midnight, so a Saturday date with a later time of day matches no
-                // week and CalculaSemana returns null.
                 Semana semana = new Semana
                 {
                     DataFinal = primeiroDomingo.AddDays(6),
@@ -122,7 +120,7 @@ namespace Infra.Type
 
             List<Semana> semanas = primeiroDomingo > data ? geraSemanas(data.Year - 1) : geraSemanas(data.Year);
 
-            var semana = semanas.Where(s => s.DataInicial <= data && s.DataFinal >= data);
+            var semana = semanas.Where(s => s.DataInicial <= data && s.DataFinal >= data.Date);
 
             return semana.FirstOrDefault();
         }
