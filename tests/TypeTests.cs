@@ -37,8 +37,8 @@ namespace Tests
             Assert.Equal("Bruno,Carla", Nomes(lista));
             lista.Search("Nome", "2");
             Assert.Empty(lista);
-            lista.Search(new[] { "N" }, "1");
-            Assert.Equal("Ana,Carla", Nomes(lista));
+            lista.Search(new[] { "N" }, "1", 2);
+            Assert.Equal("Ana,Abel,Carla", Nomes(lista));
             lista.Search("");
             Assert.Equal("Ana,Bruno,Abel,Carla", Nomes(lista));
             lista.Search("bruno", 2);
@@ -121,6 +121,7 @@ namespace Tests
             Assert.Equal(52, s.Numero);
             Assert.Equal(new DateTime(2024, 12, 29), s.DataInicial);
             Assert.Equal(new DateTime(2025, 1, 4), s.DataFinal);
+            Assert.Equal(52, Semana.CalculaSemana(new DateTime(2025, 1, 4, 18, 0, 0)).Numero);
             s = Semana.CalculaSemana(new DateTime(2025, 1, 5));
             Assert.Equal(1, s.Numero);
             Assert.Equal(new DateTime(2025, 1, 11), s.DataFinal);
