@@ -75,8 +75,8 @@ namespace Infra.Service
         }
 
         /// <summary>
-        /// Unlike the other overloads, this one writes the XML declaration. Because Encoding.UTF8
-        /// emits a byte-order mark, the returned string starts with U+FEFF.
+        /// Unlike the other overloads, this one writes the XML declaration (utf-8, without a
+        /// byte-order mark, so the string reads back).
         /// </summary>
         public string ToXmlStringUTF8<T>(T value)
         {
@@ -84,7 +84,7 @@ namespace Infra.Service
 
             var xmlWriterSettings = new XmlWriterSettings
             {
-                Encoding = Encoding.UTF8,
+                Encoding = new UTF8Encoding(false),
                 Indent = false,
                 OmitXmlDeclaration = false
             };
