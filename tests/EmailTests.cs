@@ -28,11 +28,12 @@ namespace Tests
         public void GmailAuthenticatorUsaOTokenEmCacheNoXOAuth2()
         {
             var flow = new GoogleAuthorizationCodeFlow(new GoogleAuthorizationCodeFlow.Initializer { ClientSecrets = new ClientSecrets { ClientId = "id", ClientSecret = "segredo" } });
-            foreach (var usuario in new[] { "ana@exemplo.com", "bia@exemplo.com" })
+            // The second entry for ana replaces the first: the latest token wins.
+            foreach (var (usuario, token) in new[] { ("ana@exemplo.com", "antigo"), ("ana@exemplo.com", "token-ana"), ("bia@exemplo.com", "token-bia") })
                 GmailCredentialCache.RefreshCredential(new UserCredential(flow, usuario,
-                    new TokenResponse { AccessToken = "token-" + usuario, ExpiresInSeconds = 3600, IssuedUtc = DateTime.UtcNow }));
+                    new TokenResponse { AccessToken = token, ExpiresInSeconds = 3600, IssuedUtc = DateTime.UtcNow }));
 
-            using (var servidor = new XOAuth2SmtpServer("ana@exemplo.com", "token-ana@exemplo.com"))
+            using (var servidor = new XOAuth2SmtpServer("ana@exemplo.com", "token-ana"))
             {
                 Assert.True(autentica(servidor.Port, "ana@exemplo.com"));
                 Assert.Throws<AuthenticationException>(() => autentica(servidor.Port, "bia@exemplo.com"));

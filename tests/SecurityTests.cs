@@ -48,26 +48,28 @@ namespace Tests
         {
             const string semCertificado = "Para esta operação é necessário um Certificado Digital.\nApós sua instalação neste computador, informe seu número de série na tela de cadastro da empresa!";
             var cert = certificado();
-            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            store.Add(cert);
-            // Windows always has the machine's My store; Mono creates it on a first open that may create.
-            new X509Store(StoreName.My, StoreLocation.LocalMachine).Open(OpenFlags.ReadOnly);
-            try
+            var servico = new CertificadoDigitalService();
+            var serie = string.Join(" ", Enumerable.Range(0, cert.SerialNumber.Length / 2).Select(i => cert.SerialNumber.Substring(i * 2, 2))).ToLowerInvariant();
+            foreach (var local in new[] { StoreLocation.CurrentUser, StoreLocation.LocalMachine })
             {
-                var servico = new CertificadoDigitalService();
-                var serie = string.Join(" ", Enumerable.Range(0, cert.SerialNumber.Length / 2).Select(i => cert.SerialNumber.Substring(i * 2, 2))).ToLowerInvariant();
+                // Under Mono, an open that may create also makes the machine's My store, which Windows always has.
+                var store = new X509Store(StoreName.My, local);
+                store.Open(OpenFlags.ReadWrite);
+                store.Add(cert);
+                try
+                {
+                    Assert.Equal(cert.Thumbprint, servico.RecuperaCertificado(serie).Thumbprint);
+                }
+                finally
+                {
+                    store.Remove(cert);
+                    store.Close();
+                }
+            }
 
-                Assert.Equal(cert.Thumbprint, servico.RecuperaCertificado(serie).Thumbprint);
-                Assert.Equal(semCertificado, Assert.Throws<Exception>(() => servico.RecuperaCertificado(null)).Message);
-                Assert.Equal(semCertificado, Assert.Throws<Exception>(() => servico.RecuperaCertificado("  ")).Message);
-                Assert.Equal("Certificado 0A0B não localizado!", Assert.Throws<Exception>(() => servico.RecuperaCertificado("0A 0B")).Message);
-            }
-            finally
-            {
-                store.Remove(cert);
-                store.Close();
-            }
+            Assert.Equal(semCertificado, Assert.Throws<Exception>(() => servico.RecuperaCertificado(null)).Message);
+            Assert.Equal(semCertificado, Assert.Throws<Exception>(() => servico.RecuperaCertificado("  ")).Message);
+            Assert.Equal("Certificado " + cert.SerialNumber.ToLowerInvariant() + " não localizado!", Assert.Throws<Exception>(() => servico.RecuperaCertificado(serie)).Message);
         }
     }
 }
