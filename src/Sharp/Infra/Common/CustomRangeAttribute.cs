@@ -1,5 +1,5 @@
 using System;
-using Sharp.Infra.Services.Services;
+using static Sharp.Infra.Services.Services;
 
 
 namespace Sharp.Infra.Common

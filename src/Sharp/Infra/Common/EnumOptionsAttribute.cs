@@ -1,5 +1,5 @@
 using Sharp.Infra.Common.Extensions;
-using Sharp.Infra.Services.Services;
+using static Sharp.Infra.Services.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,14 @@
 namespace Sharp.Infra.Common
 {
     /// <summary>
+    /// One entry of an edit form: a single value editor or a group of them, with its label info.
+    /// </summary>
+    public abstract class ItemUiEdit
+    {
+        public abstract ValInfo Info { get; }
+    }
+
+    /// <summary>
     /// Pairs one value editor with its label info; both are fixed at construction.
     /// </summary>
     public class ValUiEdit : ItemUiEdit

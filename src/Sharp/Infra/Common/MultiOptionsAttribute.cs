@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Sharp.Infra.Services.Services;
+using static Sharp.Infra.Services.Services;
 using System.Windows.Controls;
 
 namespace Sharp.Infra.Common

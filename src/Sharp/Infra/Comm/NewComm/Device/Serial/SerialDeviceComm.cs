@@ -92,7 +92,7 @@ public class SerialDeviceComm : DeviceCommBase
     /// <summary>
     /// OnConnected is raised only when this call opened the port.
     /// </summary>
-    public override bool Connect(nint pHostWin)
+    public override bool Connect(IntPtr pHostWin)
     {
         if (!_serial.IsOpen)
         {
