@@ -56,9 +56,9 @@ namespace Sharp.Infra.Common
             var isSelectedIterator = isSelected.GetEnumerator();
 
             var list = new List<OptionSelectableDTO>();
-            // Uses & instead of && so all three iterators step on every round. Values step first,
-            // before their display strings are read.
-            while (valuesIterator.MoveNext() & optionsIterator.MoveNext() & isSelectedIterator.MoveNext())
+            // Values step first, and the others only while values last, so a display string is
+            // never read past the last value; options and isSelected step together with &.
+            while (valuesIterator.MoveNext() && optionsIterator.MoveNext() & isSelectedIterator.MoveNext())
             {
                 list.Add(new OptionSelectableDTO(valuesIterator.Current, optionsIterator.Current, isSelectedIterator.Current));
             }
@@ -93,10 +93,10 @@ namespace Sharp.Infra.Common
         protected IEnumerable<OptionSelectableDTO> InitializeAsStrings(IEnumerable<string> options, IEnumerable<bool> isSelected)
         {
             // Option values are the positions 0, 1, 2, and so on.
-            static IEnumerable<object> nGen()
+            IEnumerable<object> nGen()
             {
                 int n = 0;
-                while (true) yield return n++;
+                while (n < options.Count()) yield return n++;
             }
             return InitializeAsValuesAndStrings(nGen(), options, isSelected);
         }
@@ -109,11 +109,11 @@ namespace Sharp.Infra.Common
             }
             static IEnumerable<string> Strings_(IEnumerator<Common.IValueDisplayable> ent)
             {
-                while (ent.Current is not null) yield return ((Enum)ent.Current).GetDisplay();
+                while (ent.Current is not null) yield return ent.Current.DisplayMember;
             }
             var ent = options.GetEnumerator();
 
-            return InitializeAsValuesAndStrings(Values_(ent), Strings_(ent), isSelected);
+            return InitializeAsValuesAndStrings(Values_(ent), Strings_(ent), isSelected ?? options.Select(o => false));
         }
 
         protected IEnumerable<OptionSelectableDTO> InitializeAsStaticMethod(Type type, string staticMethodName)
