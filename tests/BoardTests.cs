@@ -21,11 +21,15 @@ namespace Tests
         }
 
         [Fact]
-        public void ConnectAchaAPlacaEDisposeAvisaADesconexao()
+        public void ConnectAchaAPlacaEAvisaAConexaoEDisposeADesconexao()
         {
-            var placa = conectada();
+            var placa = new UsbBoardEb43Comm();
+            int conectou = 0, desconectou = 0;
+            placa.OnConnected += () => conectou++;
+            Assert.True(placa.Connect(IntPtr.Zero));
+            Assert.True(placa.Connect(IntPtr.Zero));
+            Assert.Equal(1, conectou);
             Assert.True(placa.IsDeviceConnected);
-            int desconectou = 0;
             placa.OnDisconnected += () => desconectou++;
             placa.Dispose();
             Assert.Equal(1, desconectou);

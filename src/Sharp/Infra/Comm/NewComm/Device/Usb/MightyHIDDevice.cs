@@ -100,7 +100,7 @@ namespace Sharp.Infra.Comm.NewComm.Device.Usb
 				if (FindHID())
 				{
 					_isConnected = true;
-
+					RaiseOnConnected();
 
 				}
 			}
