@@ -27,7 +27,7 @@ namespace Sharp.Infra.View {
                     _items.Add(value.GetType());
                 else _items[_index] = value.GetType();
                 _navigable.NextEnable = false;
-                _navigable.PrevEnable = true;
+                _navigable.PrevEnable = _index > 0;
             }
         }
         public void Previus() {
