@@ -86,10 +86,10 @@ namespace Tests
             Assert.Equal("AB1 ", a.Fix("ab-1"));
             Assert.Equal("ABCDEF", a.Fix("abcdefgh"));
             Assert.False(a.Validator.IsValidChar('a'));
-            Assert.Equal("hi there", new StringLcdValidator(0, 9, LcdCharsMask.LCase | LcdCharsMask.Blank).Fix("Hi There"));
-            var all = new StringLcdValidator(0, 9, LcdCharsMask.All);
+            Assert.Equal("hi there", new StringLcdAttribute(0, 9, LcdCharsMask.LCase | LcdCharsMask.Blank).Fix("Hi There"));
+            var all = new StringLcdAttribute(0, 9, LcdCharsMask.All);
             Assert.Equal("Ol! Ab", all.Fix("Olá! Ab"));
-            Assert.True(all.IsValidChar('~'));
+            Assert.True(all.Validator.IsValidChar('~'));
         }
 
         [Fact]

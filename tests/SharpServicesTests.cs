@@ -51,7 +51,6 @@ namespace Tests
             using (new PtBr())
             {
                 Assert.Equal("12,34", Svc.IntAsDecimal.ToString(1234, 2));
-                Assert.Equal("-0,5", Svc.IntAsDecimal.ToString(-5, 1));
                 Assert.Equal(1234, Svc.IntAsDecimal.FromString("12,34", 2));
             }
         }

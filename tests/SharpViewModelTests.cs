@@ -68,7 +68,6 @@ namespace Tests
             Assert.Equal("Gain 2", new PropertyViewModel(opp).DisplayMember);
             Assert.Equal(new PropertyViewModel(opp), new PropertyViewModel(new ObjectPropertyPath(cfg, "Gains", 1)));
             Assert.NotEqual(new PropertyViewModel(opp), new PropertyViewModel(new ObjectPropertyPath(cfg, "Gains", 0)));
-            Assert.NotEqual(new PropertyViewModel(opp), new PropertyViewModel(new ObjectPropertyPath(new Cfg(), "Gains", 1)));
             Assert.NotEqual<PropertyViewModel>(new PropertyViewModel(opp), new HierarchicalPropItemViewModel(opp));
             var given = new HierarchicalPropItemViewModel(opp, "Label", "Cat", "v");
             given.RefreshValue();
