@@ -85,6 +85,7 @@ namespace Tests
         public void ZipUtilityDescomprimeZipEGZip()
         {
             Assert.Equal(Xml, ZipUtility.UnzipUTF8(zip(Utf8)));
+            Assert.Equal(Xml, ZipUtility.UnzipUTF8(Convert.ToBase64String(zip(Utf8))));
             Assert.Null(ZipUtility.UnzipUTF8(zip(null)));
             Assert.Equal(Xml, ZipUtility.DecompressUTF8(gzip(Utf8)));
             Assert.Equal(Xml, ZipUtility.DecompressUTF8(Convert.ToBase64String(gzip(Utf8))));

@@ -125,6 +125,8 @@ namespace Tests
             Assert.Equal("529.982.247-25", f.Formata("52998224725"));
             Assert.Equal("11.222.333/0001-81", f.Formata("11.222.333/0001-81"));
             Assert.Equal("11222333000181", f.RemoveFormatacao("11.222.333/0001-81"));
+            Assert.Equal("X7K2M9P4000169", f.RemoveFormatacao("X7.K2M.9P4/0001-69"));
+            Assert.True(ValidadorDeCnpj.Valida(f.RemoveFormatacao("X7.K2M.9P4/0001-69")));
             Assert.Equal(new[] { "ABC-1234", "ABC-1D23", "AB-12", "AB12" }, new[] { "abc 1234", "abc1d23", "ab-12", "ab12" }.Select(FormatadorDePlacaDeVeiculo.Format));
             var t = new FormatadorDeTelefone();
             Assert.Equal("(41) 3333-4444", t.Formata(" 4133334444 "));
@@ -160,6 +162,8 @@ namespace Tests
             Assert.Equal("PAGTO FORN ", p.RemoveParcela("PAGTO FORN PARCELA 1/3"));
             Assert.Equal("NF 10 \nNF 11 ", p.RemoveParcela("NF 10 PARC. 2/3\nNF 11 PARC 3/3"));
             Assert.Equal("NF 10 parc 1", p.RemoveParcela("NF 10 parc 1"));
+            Assert.Equal("PAGTO PARCERIA AGRICOLA", p.RemoveParcela("PAGTO PARCERIA AGRICOLA"));
+            Assert.Equal("PREMIO AO VENCEDOR", p.RemoveVencimento("PREMIO AO VENCEDOR"));
             Assert.Equal("NF 10 ", p.RemoveVencimento("NF 10 VENCTO 10/05"));
             Assert.Equal("NF 10 \nNF 11 ", p.RemoveVencimento("NF 10 VENCIMENTO 10/05\nNF 11 VENC. 11/05"));
         }

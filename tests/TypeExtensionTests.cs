@@ -23,8 +23,11 @@ namespace Tests
             lista.ListChanged += (s, e) => eventos++;
             lista.Replace(new[] { 7, 8, 9 });
             Assert.Equal(new[] { 7, 8, 9 }, lista);
-            Assert.Equal(0, eventos);
+            Assert.Equal(1, eventos);
             Assert.True(lista.RaiseListChangedEvents);
+            lista.RaiseListChangedEvents = false;
+            lista.Replace(new[] { 1 });
+            Assert.Equal(1, eventos);
         }
 
         [Fact]

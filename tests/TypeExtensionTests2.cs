@@ -71,8 +71,8 @@ namespace Tests
             Assert.False("-5".IsPositiveInt());
             Assert.True(".5".IsNumeric());
             Assert.False("1.".IsNumeric());
-            Assert.True("a1B".IsUpperCaseLetters());
-            Assert.False("ab".IsUpperCaseLetters());
+            Assert.True("ABC".IsUpperCaseLetters());
+            Assert.False("A1B".IsUpperCaseLetters());
             Assert.False("abc".IsDecimal());
             Assert.Equal("", ((string)null).RemoveNonNumericChars());
             Assert.Equal("cba", StringExtension.Reverse("abc"));

@@ -43,6 +43,10 @@ namespace Tests
             Assert.Equal("Ana,Bruno,Abel,Carla", Nomes(lista));
             lista.Search("bruno", 2);
             Assert.Equal("Bruno,Abel,Carla", Nomes(lista));
+            lista.Search("ab");
+            lista.Find("a", -1);
+            lista.Search("an");
+            Assert.Equal("Ana", Nomes(lista));
         }
 
         [Fact]

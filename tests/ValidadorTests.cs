@@ -41,8 +41,8 @@ namespace Tests
         public void ValidadorDeEnderecoIP_quatro_octetos()
         {
             var v = new ValidadorDeEnderecoIP();
-            Assert.Equal(new[] { true, true, false, false, false, false, false },
-                new[] { "192.168.0.1", "10.0.0.254", "1..2.3", "1.2.3", ".1.2.3", "1.2.3.a", " " }.Select(v.Valida));
+            Assert.Equal(new[] { true, true, false, false, false, false, false, false },
+                new[] { "192.168.0.1", "255.255.255.255", "300.1.1.1", "1..2.3", "1.2.3", ".1.2.3", "1.2.3.a", " " }.Select(v.Valida));
         }
 
         [Fact]
@@ -56,6 +56,8 @@ namespace Tests
                 Tuple.Create("", "Placa não informada"),
                 Tuple.Create("ABC1234", "A placa deve conter 8 caracteres"),
                 Tuple.Create("123-4567", "Prefixo da placa incorreto (utilize letras maiúsculas)"),
+                Tuple.Create("Q1E-4821", "Prefixo da placa incorreto (utilize letras maiúsculas)"),
+                Tuple.Create("Qwe-4821", "Prefixo da placa incorreto (utilize letras maiúsculas)"),
                 Tuple.Create("ABC 1234", "Separador da placa incorreto (utilize hífen)"),
                 Tuple.Create("ABC-A234", "Sufixo da placa incorreto"),
                 Tuple.Create("ABC-1-34", "Sufixo da placa incorreto"),

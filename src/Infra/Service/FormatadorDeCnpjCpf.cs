@@ -31,8 +31,9 @@ namespace Infra.Service
 
         public string RemoveFormatacao(string cnpjCpf)
         {
-            // Removes every non-digit character, so "123.456.789-01" becomes "12345678901".
-            var regex = new Regex(@"[^\d]");
+            // Keeps digits and upper-case letters, so "123.456.789-01" becomes "12345678901" and
+            // "X7.K2M.9P4/0001-69" becomes "X7K2M9P4000169".
+            var regex = new Regex(@"[^\dA-Z]");
 
             return regex.Replace(cnpjCpf, "");
         }

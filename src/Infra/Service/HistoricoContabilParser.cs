@@ -12,7 +12,7 @@ namespace Infra.Service
         public string RemoveParcela(string historico)
         {
             var regex = new Regex("PARCELA(.*)");
-            var regex1 = new Regex("PARC.(.*)");
+            var regex1 = new Regex("PARC\\.(.*)");
             var regex2 = new Regex("PARC (.*)");
             historico = regex.Replace(historico, string.Empty);
             historico = regex1.Replace(historico, string.Empty);
@@ -27,7 +27,7 @@ namespace Infra.Service
         public string RemoveVencimento(string historico)
         {
             var regex = new Regex("VENCIMENTO(.*)");
-            var regex1 = new Regex("VENC.(.*)");
+            var regex1 = new Regex("VENC\\.(.*)");
             var regex2 = new Regex("VENCTO(.*)");
             historico = regex.Replace(historico, string.Empty);
             historico = regex1.Replace(historico, string.Empty);

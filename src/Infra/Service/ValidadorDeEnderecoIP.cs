@@ -41,7 +41,7 @@ namespace Infra.Service
                 if (!int.TryParse(octeto, out octetoEmInt))
                     return false;
 
-                if (octetoEmInt > 999)
+                if (octetoEmInt > 255)
                     return false;
             }
 

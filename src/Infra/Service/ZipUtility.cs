@@ -25,7 +25,7 @@ namespace Infra.Service
 
         public static string UnzipUTF8(string zippedString)
         {
-            var zippedData = Encoding.UTF8.GetBytes(zippedString);
+            var zippedData = System.Convert.FromBase64String(zippedString);
             return UnzipUTF8(zippedData);
         }
 

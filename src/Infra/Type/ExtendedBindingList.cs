@@ -442,10 +442,11 @@ namespace Infra.Type
             if (pos > this.Count) pos = 0;
 
             IEnumerable<T> origem = this.Skip(pos);
-            // Overwrites the search text, so a following Search whose text extends it filters only
-            // the visible items.
+            // compare reads Find's text while Find runs; the search's text is put back after it.
+            var textoDaBusca = currentTextToSearch;
             currentTextToSearch = textToSearch;
             var result = origem.Where(c => compare(c)).ToList();
+            currentTextToSearch = textoDaBusca;
 
             // IndexOf returns the first equal item, which can precede the match when duplicates
             // exist.

@@ -7,7 +7,7 @@ namespace Infra.TypeExtension
     {
         /// <summary>
         /// Refills without raising a ListChanged for each item; the caller's RaiseListChangedEvents
-        /// setting is restored afterwards.
+        /// setting is restored afterwards and one Reset follows when it is on.
         /// </summary>
         public static void Replace<T>(this BindingList<T> source, IEnumerable<T> dataToReplace)
         {
@@ -17,6 +17,7 @@ namespace Infra.TypeExtension
             foreach (var item in dataToReplace)
                 source.Add(item);
             source.RaiseListChangedEvents = allowNew;
+            source.ResetBindings();
         }
     }
 }

@@ -366,11 +366,11 @@ namespace Infra.TypeExtension
     }
 
     /// <summary>
-    /// True if any A to Z appears anywhere; other characters are allowed.
+    /// True only when the whole string is upper-case letters A to Z.
     /// </summary>
     public static bool IsUpperCaseLetters(this string value)
     {
-      return (!string.IsNullOrEmpty(value) && Regex.IsMatch(value, @"[A-Z]"));
+      return (!string.IsNullOrEmpty(value) && Regex.IsMatch(value, @"^[A-Z]+$"));
     }
 
     public static bool IsDecimal(this string value)
