@@ -104,6 +104,19 @@ namespace Tests
             {
                 Eb43Board.Plug(true);
             }
+
+            // Unplugged during a transfer: Dispose must still return.
+            placa = conectada();
+            Eb43Board.Plug(false);
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => placa.WriteRam(0x3000, new byte[4]));
+            }
+            finally
+            {
+                Eb43Board.Plug(true);
+            }
+            Assert.True(System.Threading.Tasks.Task.Run(() => placa.Dispose()).Wait(5000));
         }
     }
 }

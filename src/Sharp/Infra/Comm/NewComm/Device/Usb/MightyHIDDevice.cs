@@ -242,10 +242,11 @@ namespace Sharp.Infra.Comm.NewComm.Device.Usb
 			// A new token source is used for each transfer so that an earlier cancellation cannot
 			// cancel this one.
 			_commTokenSrc = new CancellationTokenSource();
-			var result_done = _dev.WriteAsync(outputReport, _commTokenSrc.Token).Wait(TimeSpan.FromMilliseconds(SendMessageTimeout));
-
-			// Set back to Idle before the timeout check, so a Dispose that is waiting can proceed.
-			_state = State.Idle;
+			bool result_done;
+			// Set back to Idle however the transfer ends (a failed transfer throws from Wait), so
+			// a Dispose that is waiting can proceed.
+			try { result_done = _dev.WriteAsync(outputReport, _commTokenSrc.Token).Wait(TimeSpan.FromMilliseconds(SendMessageTimeout)); }
+			finally { _state = State.Idle; }
 
 			// Wait returns false on timeout; the pending write is then cancelled and
 			// TimeoutException is thrown.
@@ -285,9 +286,9 @@ namespace Sharp.Infra.Comm.NewComm.Device.Usb
 			byte[] _inputReport = new byte[message.Length + 1];
 			_state = State.Comumnicating;
 			_commTokenSrc = new CancellationTokenSource();
-			var result_done = _dev.ReadAsync(_inputReport, _commTokenSrc.Token).Wait(TimeSpan.FromMilliseconds(ReadMessageTimeout));
-
-			_state = State.Idle;
+			bool result_done;
+			try { result_done = _dev.ReadAsync(_inputReport, _commTokenSrc.Token).Wait(TimeSpan.FromMilliseconds(ReadMessageTimeout)); }
+			finally { _state = State.Idle; }
 
 			if (!result_done)
 			{
