@@ -127,6 +127,7 @@ namespace Tests
 
             var v = new MultiOptionsAttribute(new List<IValueDisplayable> { new OptionDTO(5, "Five"), new OptionDTO(6, "Six") });
             Assert.Equal("Five,Six", Texts(v.Options));
+            Assert.Equal("Six", v.GetValue(6));
             Assert.Equal("", Selected(v.Options));
             Assert.Throws<ArgumentException>(() => new MultiOptionsAttribute(new List<IValueDisplayable> { new OptionDTO(5, "Five") }, new[] { true, true }).Options);
         }

@@ -88,7 +88,14 @@ namespace Tests
             var cfg = new SharpViewModelTests.Cfg();
             var opps = Svc.CreateCollectionOpp(cfg);
             Assert.Equal(new ObjectPropertyPath(cfg, "Speed"), opps[0]);
-            Assert.Contains(opps, p => p.Obj is ObjectPropertyPath e && e.Index == 1 && p.Info.Item1.Name == "Value" && 20.Equals(p.Value));
+            Assert.All(opps, p => Assert.Same(cfg, p.Obj));
+            var gains = opps.Where(p => p.Info.Item1.Name == "Gains").ToList();
+            Assert.Equal(new object[] { 1, 20 }, gains.Select(p => p.Value));
+            var changed = new List<string>();
+            gains[1].PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            gains[1].Value = 30;
+            Assert.Equal(new[] { "Value" }, changed);
+            Assert.Equal(30, cfg.Gains[1]);
             Assert.Single(Svc.CreateCollectionOpp(cfg, null, new[] { "Plain" }));
             IPropertyMap map = new PropertyItem("Speed", 4, 2);
             Assert.Equal(1, map.Count);

@@ -105,7 +105,7 @@ namespace Sharp.Infra.Common
         {
             static IEnumerable<object> Values_(IEnumerator<Common.IValueDisplayable> ent)
             {
-                while (ent.MoveNext()) yield return ent.Current;
+                while (ent.MoveNext()) yield return ent.Current.Value;
             }
             static IEnumerable<string> Strings_(IEnumerator<Common.IValueDisplayable> ent)
             {

@@ -7,9 +7,10 @@ namespace Sharp.Infra.Common
 {
     /// <summary>
     /// Points at one property of an object, or at element Index of a collection property. Two
-    /// paths are equal when they point at the same property and element of equal objects.
+    /// paths are equal when they point at the same property and element of equal objects. Setting
+    /// Value raises PropertyChanged, so every binding on the path reads the new value.
     /// </summary>
-    public class ObjectPropertyPath
+    public class ObjectPropertyPath : BindableBase
     {
         public ObjectPropertyPath(object obj, string propertyName, int index = -1)
         {
@@ -43,6 +44,7 @@ namespace Sharp.Infra.Common
                     Info.Item1.SetValue(Obj, value);
                 else
                     ((IList)ObjValue)[Index] = value;
+                OnPropertyChanged();
             }
         }
 

@@ -119,8 +119,8 @@ namespace Sharp.Infra.Services
         }
 
         /// <summary>
-        /// Collects a path to each leaf property, walking into collection elements by index. The
-        /// same list is appended to and returned.
+        /// Collects a path to each property, and to each element of a collection property by index.
+        /// The same list is appended to and returned.
         /// </summary>
         public static IList<ObjectPropertyPath> CreateCollectionOpp(object model, IList<ObjectPropertyPath> oppList = null, IEnumerable<string> propsList = null)
         {
@@ -134,7 +134,7 @@ namespace Sharp.Infra.Services
                     int index = 0;
                     var e = (pi.GetValue(model) as System.Collections.IEnumerable).GetEnumerator();
                     while (e.MoveNext())
-                        CreateCollectionOpp(new ObjectPropertyPath(model, pi.Name, index++), oppList);
+                        oppList.Add(new ObjectPropertyPath(model, pi.Name, index++));
                 }
                 else
                     oppList.Add(new ObjectPropertyPath(model, pi.Name));
