@@ -119,6 +119,7 @@ namespace Tests
             Assert.Equal("a,b,c", Texts(s.Options));
             Assert.Equal("1", Selected(s.Options));
             Assert.Throws<ArgumentException>(() => new MultiOptionsAttribute(new[] { "a" }, new[] { true, true }).Options);
+            Assert.Throws<ArgumentException>(() => new MultiOptionsAttribute(new[] { "a", "b", "c" }, new[] { true, false }).Options);
 
             var en = new EnumMulti(typeof(Mode?), false, true, false);
             Assert.Equal("Off,On,", Texts(en.Options));

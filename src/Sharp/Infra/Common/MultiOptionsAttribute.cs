@@ -58,13 +58,15 @@ namespace Sharp.Infra.Common
             var list = new List<OptionSelectableDTO>();
             // Values step first, and the others only while values last, so a display string is
             // never read past the last value; options and isSelected step together with &.
-            while (valuesIterator.MoveNext() && optionsIterator.MoveNext() & isSelectedIterator.MoveNext())
+            // hasValue keeps a value taken in the round where the others ran out.
+            bool hasValue;
+            while ((hasValue = valuesIterator.MoveNext()) && optionsIterator.MoveNext() & isSelectedIterator.MoveNext())
             {
                 list.Add(new OptionSelectableDTO(valuesIterator.Current, optionsIterator.Current, isSelectedIterator.Current));
             }
 
             // Extra options are ignored, but leftover values or isSelected entries throw.
-            if (valuesIterator.MoveNext())
+            if (hasValue || valuesIterator.MoveNext())
                 throw new ArgumentException($"Iterator de valor maior que os outros ({values})");
 
             if (isSelectedIterator.MoveNext())
