@@ -37,6 +37,8 @@ namespace Tests
             Assert.Equal("Bruno,Carla", Nomes(lista));
             lista.Search("Nome", "2");
             Assert.Empty(lista);
+            lista.Search("2");
+            Assert.Equal("Bruno,Carla", Nomes(lista));
             lista.Search(new[] { "N" }, "1", 2);
             Assert.Equal("Ana,Abel,Carla", Nomes(lista));
             lista.Search("");

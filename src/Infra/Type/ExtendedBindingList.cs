@@ -323,8 +323,11 @@ namespace Infra.Type
                 this.RaiseListChangedEvents = true;
                 ResetBindings();
 
-                // Cleared after the search so later Find calls look at every property.
+                // Cleared after the search so later Find calls look at every property, and so the
+                // next search starts from originalSource: the visible items match only these
+                // properties.
                 searchPropertiesNames = null;
+                currentTextToSearch = null;
             }
         }
 
