@@ -59,6 +59,7 @@ namespace Tests
             Assert.True(checker.IsGif(ascii("GIF87a")) && checker.IsGif(ascii("GIF89a")));
             Assert.True(checker.IsJpg(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0x00, 0x10, 0x4A, 0x46, 0x49, 0x46, 0x00, 0x01 }));
             Assert.True(checker.IsTiff(new byte[] { 0x4D, 0x4D, 0x00, 0x2A }));
+            Assert.True(checker.IsImage(new byte[] { 0x49, 0x49, 0x2A, 0x00 }));
             Assert.True(checker.IsImage(ascii("BM...")));
             Assert.False(checker.IsImage(null));
         }

@@ -29,6 +29,7 @@ namespace Tests
         {
             Assert.Equal(88.85m, MatFin.ValorDaPrestacaoSistemaPrice(1000m, 12, 0.01));
             Assert.Equal(0m, MatFin.ValorDaPrestacaoSistemaPrice(0m, 12, 0.01));
+            Assert.Equal(83.33m, MatFin.ValorDaPrestacaoSistemaPrice(1000m, 12, MatFin.TaxaDeJuros(null, "Mensal")));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Xml;
@@ -59,6 +60,7 @@ namespace Tests
                 try
                 {
                     Assert.Equal(cert.Thumbprint, servico.RecuperaCertificado(serie).Thumbprint);
+                    Assert.False(ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Ssl3));
                 }
                 finally
                 {

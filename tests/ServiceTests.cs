@@ -113,6 +113,8 @@ namespace Tests
             Assert.Equal("1234567", p.Parse(Encoding.Unicode.GetBytes("EPM\r    1234567\r\n")));
             Assert.Equal("7654321", p.Parse(Encoding.Unicode.GetBytes("X\r\n\r    7654321\r    1234567")));
             Assert.Equal("", p.Parse(Encoding.Unicode.GetBytes("EPM sem marcador nenhum")));
+            Assert.Equal("", p.Parse("EPM0001    12345"));
+            Assert.Equal("", p.Parse(Encoding.Unicode.GetBytes("EPM sem marcador\r    12345")));
         }
 
         [Fact]
@@ -124,6 +126,7 @@ namespace Tests
             Assert.Equal("11.222.333/0001-81", f.Formata("11222333000181"));
             Assert.Equal("529.982.247-25", f.Formata("52998224725"));
             Assert.Equal("11.222.333/0001-81", f.Formata("11.222.333/0001-81"));
+            Assert.Equal("529.982.247-25", f.Formata("529.982.247-25"));
             Assert.Equal("11222333000181", f.RemoveFormatacao("11.222.333/0001-81"));
             Assert.Equal("X7K2M9P4000169", f.RemoveFormatacao("X7.K2M.9P4/0001-69"));
             Assert.True(ValidadorDeCnpj.Valida(f.RemoveFormatacao("X7.K2M.9P4/0001-69")));

@@ -106,7 +106,7 @@ namespace Tests
                 Assert.Equal(D(2024, 3, 5), MyDate.FormatAndParse("05032024"));
                 Assert.Equal(D(2024, 3, 5), MyDate.FormatAndParse("05/03/2024"));
                 Assert.Null(MyDate.FormatAndParseNull(" "));
-                Assert.Equal(DateTime.MinValue, MyDate.FormatAndParseNull("99999999"));
+                Assert.Null(MyDate.FormatAndParseNull("99999999"));
                 Assert.Equal("05/03/2024", MyDate.ParseAndFormat("05032024"));
                 Assert.Equal("", MyDate.ParseAndFormat("xx"));
                 Assert.Equal("", MyDate.ParseAndFormat(null));
@@ -207,6 +207,7 @@ namespace Tests
                 Assert.Equal("0,50", MyDecimal.Formatted((decimal?)0.5m));
                 Assert.Equal("2,5", MyDecimal.Formatted(2.5m, " "));
                 Assert.Equal(2.35m, MyDecimal.RoundFromMask(2.346m, "0.00"));
+                Assert.Equal(0m, MyDecimal.RoundFromMask(0.001m, "###,###.##"));
                 Assert.Equal(1234.5m, MyDecimal.ToDecimal("1.234,5"));
                 Assert.Equal(0m, MyDecimal.ToDecimal(null));
                 Assert.True(MyDecimal.Compare(null, "0,5") < 0);

@@ -46,7 +46,7 @@ namespace Tests
             Assert.Equal(new TimeSpan(8, 5, 0), "8h05".ToTimeSpan());
             Assert.Equal(new TimeSpan(8, 0, 0), "8h".ToTimeSpan());
             Assert.Equal(new TimeSpan(7, 0, 0), "7".ToTimeSpan());
-            Assert.Equal(new TimeSpan(8, 30, 0), "083".ToTimeSpan());
+            Assert.Equal(new TimeSpan(8, 30, 0), "830".ToTimeSpan());
             Assert.Equal(new TimeSpan(8, 30, 0), "0830 ".ToTimeSpan());
             Assert.Equal(TimeSpan.Zero, "25:00".ToTimeSpan());
             Assert.Equal(TimeSpan.Zero, "".ToTimeSpan());
@@ -107,6 +107,7 @@ namespace Tests
             Assert.Equal("11.222.333/0001-81", "11222333000181".FormataCnpjCpf());
             Assert.Equal("123.456.789-09", "12345678909".FormataCnpjCpf());
             Assert.Equal("11.222.333/0001-81", "11.222.333/0001-81".FormataCnpjCpf());
+            Assert.Equal("123.456.789-09", "123.456.789-09".FormataCnpjCpf());
             Assert.Equal("12345678909", "123.456.789-09".DesformataCnpjCpf());
             Assert.Equal("", " ".DesformataCnpjCpf());
         }

@@ -25,8 +25,8 @@ namespace Tests
         [Fact]
         public void ValidadorDeCpf_digitos()
         {
-            Assert.Equal(new[] { true, true, false, false, false },
-                new[] { "529.982.247-25", " 52998224725 ", "52998224715", "52998224726", "529 982 247 25" }.Select(ValidadorDeCpf.Valida));
+            Assert.Equal(new[] { true, true, false, false, false, false },
+                new[] { "529.982.247-25", " 52998224725 ", "52998224715", "52998224726", "529 982 247 25", "529.98Z.247-25" }.Select(ValidadorDeCpf.Valida));
         }
 
         [Fact]

@@ -67,10 +67,12 @@ namespace Infra.MatematicaFinanceira {
         /// 1000 over 12 periods at 0.01 gives 88.85.
         /// </summary>
         decimal valorDaPrestacaoSistemaPrice(decimal valorPresente, int numeroDeParcelas, double taxaDeJuros) {
-            // Returns 0 for a zero amount or zero count; a zero rate is not handled here and makes
-            // the ratio 0/0.
+            // Returns 0 for a zero amount or zero count; a zero rate, where the ratio would be 0/0,
+            // splits the amount evenly.
             if (valorPresente == 0 || numeroDeParcelas == 0)
                 return 0;
+            if (taxaDeJuros == 0)
+                return Math.Round(valorPresente / numeroDeParcelas, 2);
             double taxa = taxaDeJuros;
             int prazo = numeroDeParcelas;
             double resultadoDaExpressao = Math.Pow(1 + taxa, prazo) * taxa;

@@ -29,7 +29,7 @@ namespace Infra.Security
             if (Certificado == null)
                 throw new Exception("Certificado " + numeroCertificadoNFSe + " não localizado!");
 
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
 
             #endregion

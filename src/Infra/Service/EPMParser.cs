@@ -20,11 +20,11 @@ namespace Infra.Service
 
             var lineWithCNPJ = conteudo.IndexOf(lineLimit);
 
-            if (lineWithCNPJ == -1 || lineWithCNPJ > 11) return string.Empty;
+            // Text that ends within 11 characters after the marker position holds no full number.
+            if (lineWithCNPJ == -1 || lineWithCNPJ > 11 || lineWithCNPJ + 10 >= conteudo.Length) return string.Empty;
 
             var cnpj = string.Empty;
 
-            // ElementAt throws if the text ends within 11 characters after the marker position.
             cnpj += conteudo.ElementAt(lineWithCNPJ + 4).ToString();
             cnpj += conteudo.ElementAt(lineWithCNPJ + 5).ToString();
             cnpj += conteudo.ElementAt(lineWithCNPJ + 6).ToString();
@@ -51,7 +51,7 @@ namespace Infra.Service
 
             var lineWithCNPJ = indexOf(conteudo, lineLimit);
 
-            if (lineWithCNPJ == -1) return string.Empty;
+            if (lineWithCNPJ == -1 || lineWithCNPJ + 22 >= conteudo.Length) return string.Empty;
 
             var cnpj = string.Empty;
             // Seven bytes are read at every second offset, from 10 to 22 past the marker start.

@@ -16,6 +16,7 @@ namespace Infra.Service
         private static readonly byte[] Gif89A = new byte[] { 0x47, 0x49, 0x46, 0x38, 0x39, 0x61 };
         private static readonly byte[] jpg = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0x00, 0x10, 0x4A, 0x46, 0x49, 0x46, 0x00, 0x01 };
         private static readonly byte[] tiff = new byte[] { 0x4D, 0x4D, 0x00, 0x2A };
+        private static readonly byte[] tiffLittleEndian = new byte[] { 0x49, 0x49, 0x2A, 0x00 };
         private static readonly byte[] xml = new byte[] { 0x3C, 0x3F, 0x78, 0x6D, 0x6C };
 
         public bool IsXml(byte[] file)
@@ -98,7 +99,8 @@ namespace Infra.Service
         {
             try
             {
-                return tiff.SequenceEqual(file.Take(tiff.Length));
+                // Either byte order: "MM" big-endian or "II" little-endian.
+                return tiff.SequenceEqual(file.Take(tiff.Length)) || tiffLittleEndian.SequenceEqual(file.Take(tiffLittleEndian.Length));
             }
             catch (Exception)
             {

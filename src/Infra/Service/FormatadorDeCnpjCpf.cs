@@ -12,9 +12,9 @@ namespace Infra.Service
                 return string.Empty;
             }
 
-            // Dispatch is on length only; digits are not checked, so "12345678901234" becomes
-            // "12.345.678/9012-34".
-            if (cnpjCpf.Length == 14)
+            // Dispatch is on length; digits are not checked, so "12345678901234" becomes
+            // "12.345.678/9012-34", while a punctuated CPF of 14 characters has a hyphen.
+            if (cnpjCpf.Length == 14 && !cnpjCpf.Contains("-"))
             {
                 return formataCnpj(cnpjCpf);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Infra.Service
 {
@@ -13,7 +14,7 @@ namespace Infra.Service
 
         /// <summary>
         /// Only dots and hyphens are stripped, so spaces or other separators inside make the length
-        /// check fail; null throws at Trim.
+        /// check fail, and any other non-digit fails too; null throws at Trim.
         /// </summary>
         private bool valida(string cpf)
         {
@@ -25,7 +26,7 @@ namespace Infra.Service
             cpf = cpf.Trim();
             cpf = cpf.Replace(".", "").Replace("-", "");
             
-            if (!(cpf.Length == 11))
+            if (!(cpf.Length == 11) || cpf.Any(c => c < '0' || c > '9'))
                 return false;
 
             string tempCpf = cpf.Substring(0, 9);

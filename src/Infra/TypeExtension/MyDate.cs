@@ -84,9 +84,8 @@ namespace Infra.TypeExtension
 
             value = value.Replace("/", "");
             var formattedDate = StringExtension.Format(value, "##/##/####");
-            // Blank input gives null, but a non-blank invalid date gives DateTime.MinValue from
-            // Parse, not null.
-            return Parse(formattedDate);
+            // Blank input and a non-blank invalid date both give null.
+            return ParseNull(formattedDate);
         }
 
         public static string ParseAndFormat(string rawDate)

@@ -113,8 +113,10 @@ namespace Infra.TypeExtension
         public static decimal RoundFromMask(decimal valor, string mascara)
         {
             // Formatting rounds to the mask's decimal places and parsing reads the text back in
-            // the same culture: 2.346 with "0.00" gives 2.35.
-            return Decimal.Parse(Formatted(valor, mascara));
+            // the same culture: 2.346 with "0.00" gives 2.35. A mask of only '#' writes nothing for
+            // a value that rounds to zero, which is read as 0.
+            var formatado = Formatted(valor, mascara);
+            return formatado.Length == 0 ? 0 : Decimal.Parse(formatado);
         }
 
         /// <summary>

@@ -24,6 +24,8 @@ namespace Infra.TypeExtension
 
     public static long ToLong(this string value)
     {
+      if (string.IsNullOrEmpty(value))
+        return 0;
       Regex r = new Regex("[^\\d]");
       string result = r.Replace(value, "");
       return (String.IsNullOrEmpty(result) ? 0 : Convert.ToInt64(result));
@@ -298,7 +300,7 @@ namespace Infra.TypeExtension
       string result = value ?? string.Empty;
       return (result.Length >= length
           ? result
-          : result.PadLeft(length).Replace(' ', padChar));
+          : result.PadLeft(length, padChar));
     }
 
     /// <summary>
@@ -309,7 +311,7 @@ namespace Infra.TypeExtension
       string result = value ?? string.Empty;
       return (result.Length >= length
           ? result
-          : result.PadRight(length).Replace(' ', padChar));
+          : result.PadRight(length, padChar));
     }
 
     public static string Right(this string value, int count)
@@ -375,7 +377,7 @@ namespace Infra.TypeExtension
 
     public static bool IsDecimal(this string value)
     {
-      return (!string.IsNullOrEmpty(value) && Regex.IsMatch(value, @"[\d\-,.]"));
+      return (!string.IsNullOrEmpty(value) && Regex.IsMatch(value, @"^[\d\-,.]+$"));
     }
 
     public static string RemoveNonNumericChars(this string value)
@@ -590,7 +592,7 @@ namespace Infra.TypeExtension
     }
 
     /// <summary>
-    /// Accepts forms like "8:30", "8h30", "8.30" and "0830". Anything that fails gives 00:00.
+    /// Accepts forms like "8:30", "8h30", "8.30", "830" and "0830". Anything that fails gives 00:00.
     /// </summary>
     public static TimeSpan ToTimeSpan(this string value)
     {
@@ -626,7 +628,7 @@ namespace Infra.TypeExtension
         }
         if (value.Length == 3)
         {
-          value = value.PadRight(4, '0');
+          value = value.PadLeft(4, '0');
           int hours3 = Left(value, 2).ToInt();
           int minutes3 = Right(value, 2).ToInt();
 
@@ -713,7 +715,7 @@ namespace Infra.TypeExtension
 
       switch (value.Length)
       {
-        case 14:
+        case 14 when !value.Contains("-"):
           return value.Format("##.###.###/####-##");
         case 11:
           return value.Format("###.###.###-##");
