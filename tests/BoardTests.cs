@@ -117,6 +117,15 @@ namespace Tests
                 Eb43Board.Plug(true);
             }
             Assert.True(System.Threading.Tasks.Task.Run(() => placa.Dispose()).Wait(5000));
+
+            // Unplugged and seen so, then plugged back: Connect opens the board again.
+            placa = conectada();
+            Eb43Board.Plug(false);
+            Assert.False(placa.IsDeviceConnected);
+            Eb43Board.Plug(true);
+            Assert.True(placa.Connect(IntPtr.Zero));
+            placa.WriteRam(0x3000, new byte[4]);
+            placa.Dispose();
         }
     }
 }

@@ -27,10 +27,17 @@ namespace Mighty.HID
         public static bool IsPlugged { get; private set; } = true;
 
         /// <summary>
+        /// How many times the board was plugged back; a handle opened before that is dead.
+        /// </summary>
+        internal static int Replugs { get; private set; }
+
+        /// <summary>
         /// Unplugs (false) or plugs back (true) the board; its memories are kept.
         /// </summary>
         public static void Plug(bool plugged)
         {
+            if (plugged && !IsPlugged)
+                Replugs++;
             IsPlugged = plugged;
         }
 

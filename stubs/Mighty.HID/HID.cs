@@ -50,12 +50,14 @@ namespace Mighty.HID
 
         private readonly Queue<byte[]> _answers = new Queue<byte[]>();
         private bool _open;
+        private int _replugs;
 
         public void Open(HIDInfo info)
         {
             if (info.Path != Eb43Board.Path || !Eb43Board.IsPlugged)
                 throw new System.IO.IOException("HID: device not present: " + info.Path);
             _open = true;
+            _replugs = Eb43Board.Replugs;
         }
 
         public void Close()
@@ -114,7 +116,7 @@ namespace Mighty.HID
         {
             if (!_open)
                 throw new InvalidOperationException("HID: device not open");
-            if (!Eb43Board.IsPlugged)
+            if (!Eb43Board.IsPlugged || _replugs != Eb43Board.Replugs)
                 throw new System.IO.IOException("HID: device not present: " + Eb43Board.Path);
             if (report.Length != ReportLength)
                 throw new ArgumentException($"HID: report of {report.Length} bytes, not {ReportLength}");

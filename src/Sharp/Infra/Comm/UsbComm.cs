@@ -178,8 +178,9 @@ namespace Sharp.Infra.Comm
 
 			int result = SendGetUSB(outMsg);
 
-		
-			mBytesSent += NumBytes;
+			// Only a matching answer counts the chunk, so after a mismatch it is sent again.
+			if (result == 1)
+				mBytesSent += NumBytes;
 			return result;
 		}
 

@@ -55,19 +55,19 @@ namespace Sharp.Infra.Comm.NewComm
 
 			override public bool Connect(IntPtr pHostWin)
 			{
-				// Once a port is found it is kept, so later calls return true without probing or
-				// connecting again.
+				// Once a port is found it is kept, so later calls connect to it again without
+				// probing.
 				if (Port == null)
 				{
 					var _res = FindComm();
 					if (_res)
 					{
-						base.Connect(pHostWin);
+						_res = base.Connect(pHostWin);
 					}
 					return _res;
 				}
 
-				return true;
+				return base.Connect(pHostWin);
 
 			}
 

@@ -22,8 +22,8 @@ public class SerialDeviceComm : DeviceCommBase
 
     /// <summary>
     /// Waits until the whole packet is buffered so that the single Read below fills it completely,
-    /// since Read alone may return fewer bytes. ReadTimeout is compared in milliseconds, so with
-    /// the default of -1 this throws at once unless the data is already there.
+    /// since Read alone may return fewer bytes. ReadTimeout is compared in milliseconds; with the
+    /// default InfiniteTimeout this waits until the data is there.
     /// </summary>
     protected static void ReadPacket(SerialPort serial, byte[] receivedPacket)
     {
@@ -31,7 +31,7 @@ public class SerialDeviceComm : DeviceCommBase
         stw.Start();
         while (serial.BytesToRead < receivedPacket.Length)
         {
-            if (stw.ElapsedMilliseconds > serial.ReadTimeout)
+            if (serial.ReadTimeout != SerialPort.InfiniteTimeout && stw.ElapsedMilliseconds > serial.ReadTimeout)
                 throw new System.TimeoutException();
         }
         serial.Read(receivedPacket, 0, receivedPacket.Length);

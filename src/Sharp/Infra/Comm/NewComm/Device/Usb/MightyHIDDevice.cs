@@ -26,7 +26,7 @@ namespace Sharp.Infra.Comm.NewComm.Device.Usb
 			Idle, Comumnicating, Disposing
 		}
 
-		private State _state;
+		private volatile State _state;
 
 		Mighty.HID.HIDDev _dev;
 		#endregion
@@ -157,6 +157,10 @@ namespace Sharp.Infra.Comm.NewComm.Device.Usb
 					return true;
 				}
 			}
+			// The device is gone, so a handle kept from before is dead: it is closed, and the
+			// device is opened again when it is found.
+			_dev?.Close();
+			_dev = null;
 			return false;
 		}
 		#endregion
@@ -276,11 +280,11 @@ namespace Sharp.Infra.Comm.NewComm.Device.Usb
 				throw new System.ArgumentNullException("USB DEVICE: O buffer passado ao dispositivo usb é nulo.");
 			}
 
-			//message.Length must be at least OutputByteLength
-			if (message.Length < _outBufferSize)
+			//message.Length must be at least InputByteLength
+			if (message.Length < _inBufferSize)
 			{
 				throw new System.ArgumentOutOfRangeException(
-					$"USB DEVICE: Quantidade de dados ({message.Length}) com tamanho diferente do necessário ({_outBufferSize}).");
+					$"USB DEVICE: Quantidade de dados ({message.Length}) com tamanho diferente do necessário ({_inBufferSize}).");
 			}
 			
 			byte[] _inputReport = new byte[message.Length + 1];
