@@ -38,6 +38,8 @@ namespace Tests
             Assert.Equal(1, Svc.Enumerable.Find(list, new Holder { P = b }, "P"));
             Assert.Equal(2, Svc.Enumerable.Find(new[] { 1, 2, 3 }, 3, (x, y) => x.Equals(y)));
             Assert.Equal(-1, Svc.Enumerable.Find(new[] { 1 }, 3, (x, y) => x.Equals(y)));
+            Assert.Equal(1, Svc.Enumerable.Find(new[] { 1, 2 }, (object)2));
+            Assert.Equal(1, Svc.Enumerable.Find(new[] { 1, 2 }, new Holder { P = 2 }, "P"));
             Assert.Equal(2, Svc.Enumerable.Count(list));
             Assert.Equal(4, Svc.Enumerable.Count(System.Linq.Enumerable.Range(0, 4).Select(x => x)));
         }
@@ -70,7 +72,7 @@ namespace Tests
             using (new PtBr())
             {
                 var items = Svc.CreateItemVmArrayByProperties(cfg);
-                Assert.Equal("Speed=100,Temp=12,34,Mode=High,On=No,Name=AB1 ,Gain 1=1,Gain 2=10,Inner=,Depth=3",
+                Assert.Equal("Speed=100,Temp=12,34,Mode=High,On=No,Name=AB1 ,Gain 1=1,Gain 2=10,Inner=,Depth=3,Step 1=4,Step 2=5",
                     string.Join(",", items.Select(i => i.DisplayMember + "=" + i.Value)));
                 var inner = (HierarchicalPropItemViewModel)items[7];
                 var depth = (HierarchicalPropItemViewModel)items[8];
@@ -79,6 +81,8 @@ namespace Tests
                 Assert.Same(inner, depth.Parent);
                 Assert.IsNotType<HierarchicalPropItemViewModel>(items[0]);
                 Assert.Equal("Mode,Speed", string.Join(",", Svc.CreateItemVmArrayByProperties(cfg, new[] { "Mode", "Speed" }).Select(i => i.DisplayMember)));
+                cfg.Gains = null;
+                Assert.DoesNotContain(Svc.CreateItemVmArrayByProperties(cfg), i => i.DisplayMember.StartsWith("Gain"));
             }
         }
 
@@ -97,6 +101,8 @@ namespace Tests
             Assert.Equal(new[] { "Value" }, changed);
             Assert.Equal(30, cfg.Gains[1]);
             Assert.Single(Svc.CreateCollectionOpp(cfg, null, new[] { "Plain" }));
+            cfg.Gains = null;
+            Assert.DoesNotContain(Svc.CreateCollectionOpp(cfg), p => p.Info.Item1.Name == "Gains");
             IPropertyMap map = new PropertyItem("Speed", 4, 2);
             Assert.Equal(1, map.Count);
         }
@@ -123,6 +129,12 @@ namespace Tests
             Assert.EndsWith(": b ", lines[1]);
             log.DeletaLog();
             Assert.False(File.Exists(file));
+            Directory.CreateDirectory(file);
+            Assert.True(System.Threading.Tasks.Task.Run(() => log.RegistraEvento("d")).Wait(5000));
+            Directory.Delete(file);
+            log.RegistraEvento();
+            Assert.EndsWith(": d ", Assert.Single(File.ReadAllLines(file)));
+            log.DeletaLog();
             Directory.Delete(dir);
         }
     }

@@ -26,7 +26,11 @@ namespace Tests
             public string Title() => "Speed";
         }
 
-        public class Inner { [Display(Name = "Depth"), CustomRangeAttribute(1, 9)] public int Depth { get; set; } = 3; }
+        public class Inner
+        {
+            [Display(Name = "Depth"), CustomRangeAttribute(1, 9)] public int Depth { get; set; } = 3;
+            [Display(Name = "Step {0}"), CustomRangeAttribute(0, 9)] public List<int> Steps { get; set; } = new List<int> { 4, 5 };
+        }
 
         class Vms : ViewModelCollection<ViewModelString, List<string>, string>
         {
@@ -108,6 +112,11 @@ namespace Tests
             Assert.Equal(new[] { 1, 7 }, cfg.Gains);
             Assert.Equal("42,2050,1,True,HI,7", string.Join(",", changes));
             Assert.Throws<InvalidOperationException>(() => Ui("Plain"));
+            var inner = (GroupUiEdit)new ViewModelEditor(new ObjectPropertyPath(cfg, "In")).GetPropertiesEditSettings().Single();
+            Assert.Equal("Sub", inner.Info.Category);
+            Assert.Equal("Depth,Step 1,Step 2", string.Join(",", inner.Children.Select(c => c.Info.Label)));
+            ((ValUiEdit)inner.Children[2]).Edit.Value = 6;
+            Assert.Equal(new[] { 4, 6 }, cfg.In.Steps);
 
             var group = new GroupUiEdit(new ValInfo("G"), new ItemUiEdit[] { gain, new NullValUiEdit() });
             Assert.Equal("G", group.Info.Label);
@@ -200,6 +209,13 @@ namespace Tests
             cn.Previus();
             cn.Next();
             Assert.IsType<object>(nav.Content);
+            cn.Content = new List<int>();
+            cn.Previus();
+            cn.Previus();
+            cn.Content = new StringBuilder();
+            cn.Previus();
+            cn.Next();
+            Assert.False(nav.NextEnable);
         }
     }
 }

@@ -76,7 +76,7 @@ namespace Sharp.Infra.Services
             }
             catch (Exception) // Guarda o evento até que possa salvar
             {
-                ArmazenaEvento(s);
+                _buffer.Enqueue(s);
             }
         }
 
@@ -104,7 +104,8 @@ namespace Sharp.Infra.Services
             if (texto != null)
                 ArmazenaEvento(texto);
 
-            while (_buffer.Count > 0)
+            // Each queued event is tried once; one that fails waits for the next call.
+            for (int n = _buffer.Count; n > 0; n--)
                 SalvaEvento(_buffer.Dequeue());
         }
 

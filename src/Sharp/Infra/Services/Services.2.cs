@@ -31,8 +31,8 @@ namespace Sharp.Infra.Services
                 // N-e boa idéia fazer foreach de um IEnumerable já que esse não tem numerador
                 foreach (object n in en)
                 {
-                    // Uses reference equality on object, so boxed value types never match.
-                    if (n == obj)
+                    // Equals, so a boxed value type matches an equal value.
+                    if (Equals(n, obj))
                         return index;
                     index++;
                 }
@@ -44,7 +44,7 @@ namespace Sharp.Infra.Services
                 // N-e boa idéia fazer foreach de um IEnumerable já que esse não tem numerador
                 foreach (object n in en)
                 {
-                    if (n == obj.GetType().GetProperty(propName).GetValue(obj))
+                    if (Equals(n, obj.GetType().GetProperty(propName).GetValue(obj)))
                         return index;
                     index++;
                 }

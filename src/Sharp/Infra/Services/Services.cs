@@ -109,7 +109,7 @@ namespace Sharp.Infra.Services
                 if (IsCollectionProperty(pi))
                 {
                     int index = 0;
-                    var e = (pi.GetValue(model) as System.Collections.IEnumerable).GetEnumerator();
+                    var e = ((pi.GetValue(model) as System.Collections.IEnumerable) ?? Array.Empty<object>()).GetEnumerator();
                     while (e.MoveNext())
                         CreateItemVm(new ObjectPropertyPath(model, pi.Name, index++), parent, level, items);
                 }
@@ -132,7 +132,7 @@ namespace Sharp.Infra.Services
                 if (IsCollectionProperty(pi))
                 {
                     int index = 0;
-                    var e = (pi.GetValue(model) as System.Collections.IEnumerable).GetEnumerator();
+                    var e = ((pi.GetValue(model) as System.Collections.IEnumerable) ?? Array.Empty<object>()).GetEnumerator();
                     while (e.MoveNext())
                         oppList.Add(new ObjectPropertyPath(model, pi.Name, index++));
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -456,9 +457,9 @@ namespace Sharp.Infra.View
                             case System.Windows.Input.Key.Up:
                                 {
                                     firstIdx = lv.Items.IndexOf(lv.SelectedItem);
-                                    // With no selection IndexOf gives -1, so Up picks index -2 and
-                                    // Down picks index 0.
-                                    if (firstIdx == 0)
+                                    // With no selection IndexOf gives -1, so Up picks the last item
+                                    // and Down picks index 0.
+                                    if (firstIdx <= 0)
                                     {
                                         firstIdx = lv.Items.Count - 1;
                                     }
@@ -590,7 +591,7 @@ ConfigCombobox(cbo, oe);
 
         /// <summary>
         /// The selected index is the value, so option order must match the model values; writes
-        /// cast the index to byte.
+        /// cast the index to byte, and an empty selection writes nothing.
         /// </summary>
         public static void ConfigCombobox(ComboBox cbo, IValueOptEdit oe)
         {
@@ -614,8 +615,9 @@ ConfigCombobox(cbo, oe);
             cbo.SelectionChanged += (s, e) =>
             {
 
-                // An empty selection gives index -1, which the byte cast turns into 255.
-                oe.Value = (byte)cbo.SelectedIndex;
+                // An empty selection gives index -1, which the byte cast would turn into 255.
+                if (cbo.SelectedIndex >= 0)
+                    oe.Value = (byte)cbo.SelectedIndex;
 
             };
 
@@ -692,7 +694,8 @@ ConfigCombobox(cbo, oe);
                 {
                     double value;
 
-                    if (!double.TryParse(txb.Text, out value))
+                    // Comma or dot is the decimal separator, whatever the culture.
+                    if (!double.TryParse(txb.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                     {
 
                         ShowError("Valor inválido");
@@ -756,7 +759,8 @@ ConfigCombobox(cbo, oe);
                     }
 
 
-                    return Convert.ToDouble(txb.Text);
+                    // Text that is not a number reads as the slider's last valid value.
+                    return double.TryParse(txb.Text, out var lido) ? lido : sld.Value;
 
 
                 };
@@ -791,7 +795,7 @@ ConfigCombobox(cbo, oe);
                     }
 
 
-                    return double.Parse(txb.Text);
+                    return double.TryParse(txb.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var lido) ? lido : sld.Value;
 
 
                 };

@@ -21,11 +21,12 @@ namespace Sharp.Infra.View {
             set {
                 _navigable.Content = value;
                 // A new screen takes the slot after the current one and overwrites any entry
-                // already there.
+                // already there; the entries after it are dropped.
                 _index++;
                 if (_index == _items.Count)
                     _items.Add(value.GetType());
                 else _items[_index] = value.GetType();
+                _items.RemoveRange(_index + 1, _items.Count - _index - 1);
                 _navigable.NextEnable = false;
                 _navigable.PrevEnable = _index > 0;
             }

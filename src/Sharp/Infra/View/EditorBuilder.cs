@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -139,7 +140,7 @@ namespace Sharp.Infra.View {
 			int index = 0;
 			var mgn = new Thickness(5, 10, 5, 10);
 			foreach (var opts in opt.Options) {
-				var radio = new RadioButton() { Content = opts.DisplayMember, GroupName = "group", Margin = mgn };
+				var radio = new RadioButton() { Content = opts.DisplayMember, GroupName = model.GetHashCode().ToString(), Margin = mgn };
 				radio.Tag = opts;
 				// The handler is attached before IsChecked is set, so the button that matches the
 				// current value writes that same value back.
@@ -346,7 +347,8 @@ namespace Sharp.Infra.View {
 					return;
 				}
 
-				if (!double.TryParse(txb.Text, out double dv)) {
+				// Comma or dot is the decimal separator, whatever the culture.
+				if (!double.TryParse(txb.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double dv)) {
 					bx("Valor inválido");
 					return;
 				}
@@ -359,7 +361,7 @@ namespace Sharp.Infra.View {
 				bz();
                 // Moving the slider only on a real difference keeps slider and text from feeding
                 // each other in a loop.
-                if (Math.Abs(sld.Value - dv) > epsilon) {
+                if (Math.Abs(sld.Value - dv) > epsilon / 2) {
 					sld.Value = dv;
 				}
 

@@ -63,30 +63,30 @@ namespace Sharp.Infra.ViewModelHelpers
 
         private void CreateEditor(ObjectPropertyPath model, List<ItemUiEdit> itemsEditor)
         {
-            // Only values whose type code is Empty are expanded into groups; every other value
-            // becomes a leaf editor.
-            if (Type.GetTypeCode(model.Info.Item1.GetType()) != TypeCode.Empty)
+            // Only values whose type code is Object, as a class is, are expanded into groups; every
+            // other value, null included, becomes a leaf editor.
+            if (Type.GetTypeCode(model.Value?.GetType()) != TypeCode.Object)
                 itemsEditor.Add(CreateItemEditor(model));
             else
             {
                 var _lst = new List<ItemUiEdit>();
                 // Cria editor para cada item dentro do sub-nivel
-                foreach (var pi in model.GetType().GetProperties())
-                    if (pi.PropertyType is System.Collections.IEnumerable)
+                foreach (var pi in model.Value.GetType().GetProperties())
+                    if (pi.PropertyType != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(pi.PropertyType))
                     {
-                        var col = pi.GetValue(model.Obj) as System.Collections.IEnumerable;
+                        // A null collection has no elements to edit.
+                        var col = (pi.GetValue(model.Value) as System.Collections.IEnumerable) ?? Array.Empty<object>();
                         var e = col.GetEnumerator();
-                        // count is never incremented, so every element gets index 0.
                         int count = 0;
                         while (e.MoveNext())
                         {
-                            var opp = new ObjectPropertyPath(model.Obj,pi.Name,count);
+                            var opp = new ObjectPropertyPath(model.Value,pi.Name,count++);
                             CreateEditor(opp, _lst);
                         }
                     }
                     else
                     {
-                        var opp = new ObjectPropertyPath(model.Obj, pi.Name);
+                        var opp = new ObjectPropertyPath(model.Value, pi.Name);
                         CreateEditor(opp, _lst);
                     }
 
