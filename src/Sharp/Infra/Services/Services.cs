@@ -97,7 +97,7 @@ namespace Sharp.Infra.Services
         /// A string implements IEnumerable but is treated as a single value, not expanded character
         /// by character.
         /// </summary>
-        private static bool IsCollectionProperty(PropertyInfo pi)
+        internal static bool IsCollectionProperty(PropertyInfo pi)
         {
             return pi.PropertyType != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(pi.PropertyType);
         }

@@ -72,7 +72,7 @@ namespace Sharp.Infra.ViewModelHelpers
                 var _lst = new List<ItemUiEdit>();
                 // Cria editor para cada item dentro do sub-nivel
                 foreach (var pi in model.Value.GetType().GetProperties())
-                    if (pi.PropertyType != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(pi.PropertyType))
+                    if (Services.Services.IsCollectionProperty(pi))
                     {
                         // A null collection has no elements to edit.
                         var col = (pi.GetValue(model.Value) as System.Collections.IEnumerable) ?? Array.Empty<object>();
