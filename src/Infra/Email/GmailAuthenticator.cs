@@ -38,9 +38,9 @@ namespace Infra.Email{
                 var flow=new GoogleAuthorizationCodeFlow(initializer);
                 // Only the refresh token is set, so the first use sees an expired token and
                 // triggers a refresh.
-                var tokenReposnse=new TokenResponse() {RefreshToken=parametros.Token};
+                var tokenResponse=new TokenResponse() {RefreshToken=parametros.Token};
 
-                return new UserCredential(flow,parametros.NomeDoUsuario,tokenReposnse);
+                return new UserCredential(flow,parametros.NomeDoUsuario,tokenResponse);
             }
 
             async Task refreshToken() {

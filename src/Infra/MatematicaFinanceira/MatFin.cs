@@ -31,13 +31,13 @@ namespace Infra.MatematicaFinanceira {
                 return 0;
 
             // The rate arrives as a percentage, so 12 becomes a growth factor of 1.12.
-            double base1 = (double)(1 + taxaAnualDeJuros.Value / 100);
-            double espoente = (double)numeroDeDias / 365;
-            return Math.Pow(base1, espoente) - 1;
+            double fatorDeCrescimento = (double)(1 + taxaAnualDeJuros.Value / 100);
+            double expoente = (double)numeroDeDias / 365;
+            return Math.Pow(fatorDeCrescimento, expoente) - 1;
         }
 
         double taxaDeJuros(decimal? taxaAnualDeJuros, string frequenciaAmortizacoes) {
-            double dj() {
+            double fracaoDoAno() {
                 switch(frequenciaAmortizacoes) {
                     case "Anual":
                         return 1;
@@ -57,9 +57,9 @@ namespace Infra.MatematicaFinanceira {
             if (!taxaAnualDeJuros.HasValue)
                 return 0;
 
-            double base1 = (double)(1 + taxaAnualDeJuros.Value / 100);
-            double espoente = dj();
-            return Math.Pow(base1, espoente) - 1;
+            double fatorDeCrescimento = (double)(1 + taxaAnualDeJuros.Value / 100);
+            double expoente = fracaoDoAno();
+            return Math.Pow(fatorDeCrescimento, expoente) - 1;
         }
 
         /// <summary>

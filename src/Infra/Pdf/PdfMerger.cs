@@ -9,9 +9,9 @@ namespace Infra.Pdf
     {
         public byte[] Merge(IEnumerable<byte[]> arquivos)
         {
-            var estreamMerged = new MemoryStream();
+            var streamMerged = new MemoryStream();
             Document documento = new Document();
-            PdfWriter writer = PdfWriter.GetInstance(documento, estreamMerged);
+            PdfWriter writer = PdfWriter.GetInstance(documento, streamMerged);
             documento.SetPageSize(PageSize.A4);
             documento.Open();
 
@@ -40,7 +40,7 @@ namespace Infra.Pdf
 
             documento.Close();
 
-            return estreamMerged.ToArray();
+            return streamMerged.ToArray();
         }
     }
 }

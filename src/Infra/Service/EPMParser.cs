@@ -15,8 +15,8 @@ namespace Infra.Service
             if (conteudo == null) return string.Empty;
             if (conteudo.Length < 11) return string.Empty;
 
-            var ll = new[] { ' ', ' ', ' ', ' ' };
-            var lineLimit = new string(ll);
+            var lineLimitChars = new[] { ' ', ' ', ' ', ' ' };
+            var lineLimit = new string(lineLimitChars);
 
             var lineWithCNPJ = conteudo.IndexOf(lineLimit);
 
@@ -46,8 +46,8 @@ namespace Infra.Service
 
             // Each char is cast to one byte, so the marker is these nine bytes in this exact
             // order.
-            var ll = new[] { '\r', '\0', ' ', '\0', ' ', '\0', ' ', '\0', ' ' };
-            var lineLimit = ll.Select(c => (byte)c).ToArray();
+            var lineLimitChars = new[] { '\r', '\0', ' ', '\0', ' ', '\0', ' ', '\0', ' ' };
+            var lineLimit = lineLimitChars.Select(c => (byte)c).ToArray();
 
             var lineWithCNPJ = indexOf(conteudo, lineLimit);
 

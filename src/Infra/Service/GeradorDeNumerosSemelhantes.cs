@@ -22,10 +22,10 @@ namespace Infra.Service
 
             for (int posicao = 0; posicao < caracteres.Length; posicao++)
             {
-                for (int incremento = 0; incremento < 10; incremento++)
+                for (int digito = 0; digito < 10; digito++)
                 {
                     var sb = new StringBuilder(caracteres);
-                    sb[posicao] = incremento.ToString()[0];
+                    sb[posicao] = digito.ToString()[0];
                     // Replacing a leading digit with 0 shrinks the number, so "02" becomes 2;
                     // raising the first digit of a ten-digit value overflows Int32 and throws.
                     var numeroGerado = Convert.ToInt32(sb.ToString());
@@ -33,9 +33,7 @@ namespace Infra.Service
                 }
             }
 
-            var lista = numerosSemelhantes.Distinct().ToList();
-
-            return lista;
+            return numerosSemelhantes.Distinct().ToList();
         }
     }
 }

@@ -18,8 +18,7 @@ namespace Infra.Service
         {
             get
             {
-                var totalMilliseconds = DateTime.Now - horaInicio;
-                return totalMilliseconds.TotalMilliseconds;
+                return (DateTime.Now - horaInicio).TotalMilliseconds;
             }
         }
 

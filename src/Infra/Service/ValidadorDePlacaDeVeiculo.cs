@@ -31,13 +31,13 @@ namespace Infra.Service
             if (placa.Length != 8)
                 throw new Exception("A placa deve conter 8 caracteres");
 
-            var prefixo    = placa.Left(3);
-            var separador  = placa.Substring(3, 1);
-            var sufixo     = placa.Right(4);
-            var letraUm    = sufixo.Substring(0, 1);
-            var numeroUm   = sufixo.Substring(1, 1);
-            var numeroDois = sufixo.Substring(2, 1);
-            var numeroTres = sufixo.Substring(3, 1);
+            var prefixo       = placa.Left(3);
+            var separador     = placa.Substring(3, 1);
+            var sufixo        = placa.Right(4);
+            var numeroUm      = sufixo.Substring(0, 1);
+            var numeroOuLetra = sufixo.Substring(1, 1);
+            var numeroDois    = sufixo.Substring(2, 1);
+            var numeroTres    = sufixo.Substring(3, 1);
 
             if (!prefixo.IsUpperCaseLetters())
                 throw new Exception("Prefixo da placa incorreto (utilize letras maiúsculas)");
@@ -47,10 +47,10 @@ namespace Infra.Service
             if (separador != "-")
                 throw new Exception("Separador da placa incorreto (utilize hífen)");
 
-            if (!letraUm.IsPositiveInt() || !numeroDois.IsPositiveInt() || !numeroTres.IsPositiveInt())
+            if (!numeroUm.IsPositiveInt() || !numeroDois.IsPositiveInt() || !numeroTres.IsPositiveInt())
                 throw new Exception("Sufixo da placa incorreto");
 
-            if (!numeroUm.IsPositiveInt() && !numeroUm.IsUpperCaseLetters())
+            if (!numeroOuLetra.IsPositiveInt() && !numeroOuLetra.IsUpperCaseLetters())
                 throw new Exception("Sufixo da placa incorreto");
 
             return true;

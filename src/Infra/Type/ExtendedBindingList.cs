@@ -234,7 +234,7 @@ namespace Infra.Type
                 textToSearch = textToSearch.Trim().ToUpper();
 
                 List<T> toSearch;
-                List<T> toNotSerach;
+                List<T> toNotSearch;
 
                 //Se o texto mudou e não estão alinhados então pega o source original
                 if (string.IsNullOrEmpty(currentTextToSearch) || !textToSearch.StartsWith(currentTextToSearch))
@@ -244,12 +244,12 @@ namespace Infra.Type
                     // filtered.
                     toSearch = this.originalSource.Take(originalSource.Count - ignorable).ToList();
                     // ignorable must not exceed the item count, or GetRange throws.
-                    toNotSerach = ignorable > 0 ? this.originalSource.GetRange(originalSource.Count - ignorable, ignorable) : new List<T>();
+                    toNotSearch = ignorable > 0 ? this.originalSource.GetRange(originalSource.Count - ignorable, ignorable) : new List<T>();
                 }
                 else
                 {
                     toSearch = this.Take(this.Count - ignorable).ToList();
-                    toNotSerach = ignorable > 0 ? this.ToList().GetRange(this.Count - ignorable, ignorable) : new List<T>();
+                    toNotSearch = ignorable > 0 ? this.ToList().GetRange(this.Count - ignorable, ignorable) : new List<T>();
                 }
 
                 // Must be set before filtering because compare reads this field.
@@ -257,9 +257,9 @@ namespace Infra.Type
 
                 var result = toSearch.Where(compare).ToList();
 
-                if (toNotSerach.Any())
+                if (toNotSearch.Any())
                 {
-                    result.AddRange(toNotSerach);
+                    result.AddRange(toNotSearch);
                 }
 
                 reload(result);
@@ -295,27 +295,27 @@ namespace Infra.Type
                 textToSearch = textToSearch.Trim().ToUpper();
 
                 List<T> toSearch;
-                List<T> toNotSerach;
+                List<T> toNotSearch;
 
                 //Se o texto mudou e não estão alinhados então pega o source original
                 if (string.IsNullOrEmpty(currentTextToSearch) || !textToSearch.StartsWith(currentTextToSearch))
                 {
                     toSearch = this.originalSource.Take(originalSource.Count - ignorable).ToList();
-                    toNotSerach = ignorable > 0 ? this.originalSource.GetRange(originalSource.Count - ignorable, ignorable) : new List<T>();
+                    toNotSearch = ignorable > 0 ? this.originalSource.GetRange(originalSource.Count - ignorable, ignorable) : new List<T>();
                 }
                 else
                 {
                     toSearch = this.Take(this.Count - ignorable).ToList();
-                    toNotSerach = ignorable > 0 ? this.ToList().GetRange(this.Count - ignorable, ignorable) : new List<T>();
+                    toNotSearch = ignorable > 0 ? this.ToList().GetRange(this.Count - ignorable, ignorable) : new List<T>();
                 }
 
                 currentTextToSearch = textToSearch;
 
                 var result = toSearch.Where(compare).ToList();
 
-                if (toNotSerach.Any())
+                if (toNotSearch.Any())
                 {
-                    result.AddRange(toNotSerach);
+                    result.AddRange(toNotSearch);
                 }
 
                 reload(result);

@@ -120,9 +120,7 @@ namespace Infra.Type
 
             List<Semana> semanas = primeiroDomingo > data ? geraSemanas(data.Year - 1) : geraSemanas(data.Year);
 
-            var semana = semanas.Where(s => s.DataInicial <= data && s.DataFinal >= data.Date);
-
-            return semana.FirstOrDefault();
+            return semanas.Where(s => s.DataInicial <= data && s.DataFinal >= data.Date).FirstOrDefault();
         }
     }
 }

@@ -11,12 +11,12 @@ namespace Infra.TypeExtension
         /// </summary>
         public static void Replace<T>(this BindingList<T> source, IEnumerable<T> dataToReplace)
         {
-            var allowNew = source.RaiseListChangedEvents;
+            var raiseListChangedEvents = source.RaiseListChangedEvents;
             source.RaiseListChangedEvents = false;
             source.Clear();
             foreach (var item in dataToReplace)
                 source.Add(item);
-            source.RaiseListChangedEvents = allowNew;
+            source.RaiseListChangedEvents = raiseListChangedEvents;
             source.ResetBindings();
         }
     }

@@ -33,13 +33,13 @@ namespace Infra.TypeExtension
 
         public static string ToSeparatedString(this IEnumerable<int> source)
         {
-            var stringSource = source.Select(s => s.ToString()).AsEnumerable();
+            var stringSource = source.Select(s => s.ToString());
             return ToSeparatedString(stringSource, ",");
         }
 
         public static string ToSeparatedString(this IEnumerable<int> source, string separator)
         {
-            var stringSource = source.Select(s => s.ToString()).AsEnumerable();
+            var stringSource = source.Select(s => s.ToString());
             return ToSeparatedString(stringSource, separator);
         }
     }

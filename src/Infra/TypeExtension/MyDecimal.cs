@@ -173,7 +173,7 @@ namespace Infra.TypeExtension
             try
             {
                 // The text is read back in the current culture; unparsable values end as 0.
-                decValue = Convert.ToDecimal(MyDecimal.Parse(value.ToString(), CultureInfo.CurrentCulture));
+                decValue = MyDecimal.Parse(value.ToString(), CultureInfo.CurrentCulture);
             }
             catch (Exception)
             {

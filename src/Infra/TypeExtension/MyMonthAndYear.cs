@@ -49,7 +49,7 @@ namespace Infra.TypeExtension
     public MyMonthAndYear(string yyyymm)
     {
       this.year = Convert.ToInt32(yyyymm.Substring(0,4));
-      this.month = Convert.ToInt32(yyyymm.Substring(4, 2)); ;
+      this.month = Convert.ToInt32(yyyymm.Substring(4, 2));
     }
     public MyMonthAndYear(int month, int year)
     {
@@ -115,7 +115,7 @@ namespace Infra.TypeExtension
     private int asInt()
     {
       string y = Convert.ToString(this.year);
-      string m = MyInteger.Formatted(this.month, "00"); ;
+      string m = MyInteger.Formatted(this.month, "00");
       string yyyymm = y + m;
       return Convert.ToInt32(yyyymm);
     }

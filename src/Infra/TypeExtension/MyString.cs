@@ -78,8 +78,7 @@ namespace Infra.TypeExtension
       for (int x = 0; x < array.Length; x++)
       {
         string s = x > 0 ? separador : "";
-        T w = array[x];
-        result += s + (w?.ToString());
+        result += s + array[x]?.ToString();
       }
 
       return (result);
@@ -128,8 +127,8 @@ namespace Infra.TypeExtension
         return MyString.FromList(source, separator);
 
       int t = Math.Min(max, source.Count);
-      List<String> itns = source.Take(t).ToList();
-      string result = MyString.FromList(itns, separator) + " ...";
+      List<String> firstItems = source.Take(t).ToList();
+      string result = MyString.FromList(firstItems, separator) + " ...";
 
       return (result);
     }

@@ -74,8 +74,8 @@ namespace Infra.TypeExtension
         if (decimalSeparator == null)
           return value.ToDecimal();
 
-        bool b = decimalSeparator == "," || decimalSeparator == ".";
-        if (!b)
+        bool isSupportedSeparator = decimalSeparator == "," || decimalSeparator == ".";
+        if (!isSupportedSeparator)
           return value.ToDecimal();
 
         Regex r = decimalSeparator == ","
@@ -83,9 +83,9 @@ namespace Infra.TypeExtension
           : new Regex("[^\\d\\-.]");
 
         string result = r.Replace(value, "");
-        string res1 = result.Replace(".", ",");
+        string commaDecimal = result.Replace(".", ",");
 
-        return (String.IsNullOrEmpty(result) ? Decimal.Zero : Convert.ToDecimal(res1));
+        return (String.IsNullOrEmpty(result) ? Decimal.Zero : Convert.ToDecimal(commaDecimal));
       }
       catch (Exception)
       {
@@ -471,11 +471,11 @@ namespace Infra.TypeExtension
 
       string[] p = value.Split(' ');
       string result = string.Empty;
-      foreach (string b in p)
+      foreach (string word in p)
       {
-        if (b.Trim().Length == 0)
+        if (word.Trim().Length == 0)
           continue;
-        string w = b.ToLower();
+        string w = word.ToLower();
         string y = w[0].ToString().ToUpper();
         w = w.Remove(0, 1);
         w = w.Insert(0, y);
@@ -611,13 +611,10 @@ namespace Infra.TypeExtension
             value = value.Replace(":", "").Replace(".", "").Replace(",", "").Replace("h", "").Replace("H", "");
           else
           {
-            string x1 = h[0];
-            string x2 = h[1];
+            int hours = h[0].ToInt();
+            int minutes = h[1].ToInt();
 
-            int x = x1.ToInt();
-            int y = x2.ToInt();
-
-            return FromHoursMinutes(x, y);
+            return FromHoursMinutes(hours, minutes);
           }
         }
 
@@ -657,17 +654,17 @@ namespace Infra.TypeExtension
         return value;
 
       string result = string.Empty;
-      bool b = false;
+      bool pastLeadingZeros = false;
       foreach (char c in value)
       {
-        if (b)
+        if (pastLeadingZeros)
           result += c.ToString();
         else
         {
           if (c != '0')
           {
             result += c.ToString();
-            b = true;
+            pastLeadingZeros = true;
           }
         }
       }

@@ -13,7 +13,7 @@ namespace Infra.TypeExtension
             if (string.IsNullOrEmpty(name))
                 return null;
 
-            var _name = name.Trim().ToUpper();
+            var searchName = name.Trim().ToUpper();
 
             if (value == null)
                 return null;
@@ -23,7 +23,7 @@ namespace Infra.TypeExtension
 
             foreach (XmlNode node in value.ChildNodes)
             {
-                if (node.Name.ToUpper() == _name)
+                if (node.Name.ToUpper() == searchName)
                     return node;
             }
 

@@ -8,20 +8,8 @@ namespace MelvaRo.Services
         {
             // A zero ICMS base would divide by zero below, so it yields 100 when the ST base is
             // positive and 0 otherwise.
-            switch (valorBcIcms)
-            {
-                case 0:
-                    {
-                        switch (valorBcIcmsSt > 0)
-                        {
-                            case true:
-                                {
-                                    return 100;
-                                }
-                        }
-                        return 0;
-                    }
-            }
+            if (valorBcIcms == 0)
+                return valorBcIcmsSt > 0 ? 100 : 0;
 
             // Example: bases 100 and 130 give (30 / 100) * 100 = 30.00.
             return decimal.Round(((valorBcIcmsSt - valorBcIcms) / valorBcIcms) * 100, 2);

@@ -26,9 +26,7 @@ namespace Infra.NFe.Services
             reader.XmlResolver = null;
 
             XmlSerializer serializer = new XmlSerializer(typeof(TEnviNFe));
-            var nfe2 = (TEnviNFe)serializer.Deserialize(reader);
-
-            return nfe2;
+            return (TEnviNFe)serializer.Deserialize(reader);
         }
     }
 }

@@ -26,9 +26,7 @@ namespace Infra.NFe.Services
             reader.XmlResolver = null;
 
             XmlSerializer serializer = new XmlSerializer(typeof(TNFe));
-            var nfe2 = (TNFe)serializer.Deserialize(reader);
-
-            return nfe2;
+            return (TNFe)serializer.Deserialize(reader);
         }
     }
 }

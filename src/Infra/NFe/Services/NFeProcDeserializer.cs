@@ -25,9 +25,7 @@ namespace Infra.NFe.Services
             reader.XmlResolver = null;
 
             XmlSerializer serializer = new XmlSerializer(typeof(TNfeProc));
-            var nfeProc2 = (TNfeProc)serializer.Deserialize(reader);
-
-            return nfeProc2;
+            return (TNfeProc)serializer.Deserialize(reader);
         }
     }
 }

@@ -26,9 +26,7 @@ namespace Infra.NFe.Services
             reader.XmlResolver = null;
 
             XmlSerializer serializer = new XmlSerializer(typeof(TProcEvento));
-            var resEvento2 = (TProcEvento)serializer.Deserialize(reader);
-
-            return resEvento2;
+            return (TProcEvento)serializer.Deserialize(reader);
         }
     }
 }

@@ -25,9 +25,7 @@ namespace Infra.NFe.Services
             reader.XmlResolver = null;
 
             XmlSerializer serializer = new XmlSerializer(typeof(TNfeProc));
-            var procNFe2 = (TNfeProc)serializer.Deserialize(reader);
-
-            return procNFe2;
+            return (TNfeProc)serializer.Deserialize(reader);
         }
     }
 }

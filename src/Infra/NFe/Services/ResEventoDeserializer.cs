@@ -26,9 +26,7 @@ namespace Infra.NFe.Services
             reader.XmlResolver = null;
 
             XmlSerializer serializer = new XmlSerializer(typeof(resEvento));
-            var resEvento2 = (resEvento)serializer.Deserialize(reader);
-
-            return resEvento2;
+            return (resEvento)serializer.Deserialize(reader);
         }
     }
 }
