@@ -41,7 +41,7 @@ namespace Sharp.Infra.Comm
             {
                 if (PayloadCount < 1)
                     throw new ArgumentOutOfRangeException("value", "Paramater needs to be at least 1 byte long");
-                if (PayloadCount > 60)
+                if (PayloadCount > _MAX_PACKET_DATA)
                     throw new ArgumentOutOfRangeException("value", "Paramater canot be longer than 63 bytes");
                 Array.Copy(value.Array, value.Offset, _packet, 2, PayloadCount);
             }
@@ -52,13 +52,13 @@ namespace Sharp.Infra.Comm
         /// </summary>
         public InfoEbProtocolMessage(byte command, long address, byte payloadcount, ArraySegment<byte> payload)
         {
-            _packet = new byte[65];
+            _packet = new byte[BufferOutSize];
             Command = command;
         }
 
         public InfoEbProtocolMessage(byte command)
         {
-            _packet = new byte[65];
+            _packet = new byte[BufferOutSize];
             Command = command;
         }
 

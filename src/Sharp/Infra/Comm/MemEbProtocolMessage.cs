@@ -49,7 +49,7 @@ namespace Sharp.Infra.Comm
             {
                 if (PayloadCount < 1)
                     throw new ArgumentOutOfRangeException("value", "Paramater needs to be at least 1 byte long");
-                if (PayloadCount > 60)
+                if (PayloadCount > _MAX_PACKET_DATA)
                     throw new ArgumentOutOfRangeException("value", "Paramater canot be longer than 63 bytes");
                 Array.Copy(value.Array, value.Offset, _packet, 5, PayloadCount);
             }
@@ -57,7 +57,7 @@ namespace Sharp.Infra.Comm
 
         public MemEbProtocolMessage(byte command, long address, byte payloadcount, ArraySegment<byte> payload)
         {
-            _packet = new byte[65];
+            _packet = new byte[BufferOutSize];
             Command = command;
             Address = address;
             PayloadCount = payloadcount;
@@ -66,7 +66,7 @@ namespace Sharp.Infra.Comm
 
         public MemEbProtocolMessage(byte command, long address, byte payloadcount)
         {
-            _packet = new byte[65];
+            _packet = new byte[BufferOutSize];
             Command = command;
             Address = address;
             PayloadCount = payloadcount;

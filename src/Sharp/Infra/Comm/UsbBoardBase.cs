@@ -74,7 +74,7 @@ namespace Sharp.Infra.Comm
         {
             // Five bytes matches the fixed payload count of an information reply, and the address
             // is ignored for it.
-            byte[] _data = new byte[5]; ;
+            byte[] _data = new byte[5];
 			_comm.BeginComm(FCode__GET_VERSION, 0L, _data, 0, 5);
             while (!_comm.DoComm()) ;
 			return _data;

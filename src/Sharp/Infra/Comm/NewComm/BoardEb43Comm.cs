@@ -29,7 +29,7 @@ namespace Sharp.Infra.Comm.NewComm
 
 			// Bytes 0 and 1 form a little-endian 16-bit value that is split by 10: 0x7B,0x00 gives
 			// 123, so firmware 12 and release 3. Byte 4 is copied as the interface version.
-			UInt16 _value = (UInt16)((UInt16)data[0] + (UInt16)data[1] * 256);
+			UInt16 _value = (UInt16)(data[0] + data[1] * 256);
 
 			result[0] = (byte)(_value / 10); //ATR_VERSAO_FIRMWARE
 			result[1] = (byte)(_value % 10); //ATR_VERSAO_RELEASE

@@ -19,11 +19,11 @@ namespace Sharp.Infra.Comm.NewComm.Transport
 		{
 			get
 			{
-				return _packet[0];
+				return _packet[CommandIndex];
 			}
 			protected set
 			{
-				_packet[0] = value;
+				_packet[CommandIndex] = value;
 
 			}
 		}
@@ -57,7 +57,7 @@ namespace Sharp.Infra.Comm.NewComm.Transport
 			get
 			{
 				// Starts at index 1 because there is no address or count header.
-				return new ArraySegment<byte>(_packet, 1, (int)PayloadCount);
+				return new ArraySegment<byte>(_packet, 1, PayloadCount);
 			}
 			protected set
 			{

@@ -19,11 +19,11 @@ namespace Sharp.Infra.Comm.NewComm.Transport
 		{
 			get
 			{
-				return _packet[0];
+				return _packet[CommandIndex];
 			}
 			protected set
 			{
-				_packet[0] = value;
+				_packet[CommandIndex] = value;
 			}
 		}
 
@@ -31,14 +31,14 @@ namespace Sharp.Infra.Comm.NewComm.Transport
 		{
 			get
 			{
-				return (_packet[2] << 8) + _packet[1];
+				return (_packet[AddrHBIndex] << 8) + _packet[AddrLBIndex];
 			}
 			set
 			{
 				// Only 16 address bits fit. 0x1234 is stored as 0x34 then 0x12, and higher bits
 				// are dropped.
-				_packet[1] = (byte)(value & 0xFF); //byte menos significante
-				_packet[2] = (byte)(value >> 8);  //byte mais significante
+				_packet[AddrLBIndex] = (byte)(value & 0xFF); //byte menos significante
+				_packet[AddrHBIndex] = (byte)(value >> 8);  //byte mais significante
 			}
 		}
 
@@ -46,11 +46,11 @@ namespace Sharp.Infra.Comm.NewComm.Transport
 		{
 			get
 			{
-				return _packet[3];
+				return _packet[PayloadCountIndex];
 			}
 			protected set
 			{
-				_packet[3] = value;
+				_packet[PayloadCountIndex] = value;
 			}
 		}
 
@@ -58,7 +58,7 @@ namespace Sharp.Infra.Comm.NewComm.Transport
 		{
 			get
 			{
-				return new ArraySegment<byte>(_packet, 4, (int)PayloadCount);
+				return new ArraySegment<byte>(_packet, _Bytes_ProtocoloK, PayloadCount);
 			}
 			protected set
 			{
@@ -74,7 +74,7 @@ namespace Sharp.Infra.Comm.NewComm.Transport
 					throw new ArgumentOutOfRangeException("value", "Paramater canot be longer than 63 bytes");
 				}
 
-				Array.Copy(value.Array, value.Offset, _packet, 4, PayloadCount);
+				Array.Copy(value.Array, value.Offset, _packet, _Bytes_ProtocoloK, PayloadCount);
 
 
 			}

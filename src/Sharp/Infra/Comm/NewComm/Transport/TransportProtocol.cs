@@ -260,7 +260,7 @@ namespace Sharp.Infra.Comm.NewComm.Transport
 				AbortComm("Comunicação abortada previamente");
 			}
 
-			var result = Device.SendMessage(outMsg.MessageData);
+			Device.SendMessage(outMsg.MessageData);
 
 			LogSentData(outMsg.MessageData);
 
