@@ -98,9 +98,9 @@ namespace Sharp.Infra.Common
         public void Update(IEnumerable<T> collection)
         {
             IList<T> list;
-            if ((collection as System.Collections.Generic.IList<T>) is not null)
+            if (collection is IList<T> collectionList)
             {
-                list = (collection as System.Collections.Generic.IList<T>)!;
+                list = collectionList;
             }
             else
             {

@@ -30,9 +30,9 @@ namespace Sharp.Infra.Common
             {
                 if (_options == null)
                 {
-                    var Values_ = Enum.GetValues(_enumType);
-                    OptionDTO[] options = new OptionDTO[Values_.Length];
-                    foreach (var item in Values_.OfType<Enum>().Select((Value, Index) => new { Value, Index }))
+                    var values = Enum.GetValues(_enumType);
+                    OptionDTO[] options = new OptionDTO[values.Length];
+                    foreach (var item in values.OfType<Enum>().Select((Value, Index) => new { Value, Index }))
                     {
                         var display = item.Value.GetDisplay();
                         if (display is not null)

@@ -78,16 +78,16 @@ namespace Sharp.Infra.Common
         protected IEnumerable<OptionSelectableDTO> InitializeAsEnum(Type enumType, IEnumerable<bool> isSelected)
         {
             // Nullable enum types are unwrapped so that Enum.GetValues gets the enum itself.
-            var enbValues = Enum.GetValues(Nullable.GetUnderlyingType(enumType) ?? enumType).GetEnumerator();
+            var enumValues = Enum.GetValues(Nullable.GetUnderlyingType(enumType) ?? enumType).GetEnumerator();
 
             IEnumerable<object> Values()
             {
-                while (enbValues.MoveNext()) yield return enbValues.Current;
+                while (enumValues.MoveNext()) yield return enumValues.Current;
             }
 
             IEnumerable<string> Strings()
             {
-                while (enbValues.Current is not null) yield return ((Enum)enbValues.Current).GetDisplay();
+                while (enumValues.Current is not null) yield return ((Enum)enumValues.Current).GetDisplay();
             }
             return InitializeAsValuesAndStrings(Values(), Strings(), isSelected);
         }
@@ -95,27 +95,27 @@ namespace Sharp.Infra.Common
         protected IEnumerable<OptionSelectableDTO> InitializeAsStrings(IEnumerable<string> options, IEnumerable<bool> isSelected)
         {
             // Option values are the positions 0, 1, 2, and so on.
-            IEnumerable<object> nGen()
+            IEnumerable<object> Positions()
             {
                 int n = 0;
                 while (n < options.Count()) yield return n++;
             }
-            return InitializeAsValuesAndStrings(nGen(), options, isSelected);
+            return InitializeAsValuesAndStrings(Positions(), options, isSelected);
         }
 
         protected IEnumerable<OptionSelectableDTO> InitializeIValueOptions(IEnumerable<Common.IValueDisplayable> options, IEnumerable<bool> isSelected)
         {
-            static IEnumerable<object> Values_(IEnumerator<Common.IValueDisplayable> ent)
+            static IEnumerable<object> Values(IEnumerator<Common.IValueDisplayable> ent)
             {
                 while (ent.MoveNext()) yield return ent.Current.Value;
             }
-            static IEnumerable<string> Strings_(IEnumerator<Common.IValueDisplayable> ent)
+            static IEnumerable<string> Strings(IEnumerator<Common.IValueDisplayable> ent)
             {
                 while (ent.Current is not null) yield return ent.Current.DisplayMember;
             }
             var ent = options.GetEnumerator();
 
-            return InitializeAsValuesAndStrings(Values_(ent), Strings_(ent), isSelected ?? options.Select(o => false));
+            return InitializeAsValuesAndStrings(Values(ent), Strings(ent), isSelected ?? options.Select(o => false));
         }
 
         protected IEnumerable<OptionSelectableDTO> InitializeAsStaticMethod(Type type, string staticMethodName)

@@ -56,12 +56,12 @@ namespace Sharp.Infra.Services
             DateTime data_novo_evento = DateTime.Now;
             // Each line holds the timestamp, the milliseconds, and the time in ms elapsed since
             // the previous event, shown in brackets.
-            var backup = string.Format("{0:} - {1}[{2}]: {3} ", data_novo_evento.ToString(),
+            var linha = string.Format("{0:} - {1}[{2}]: {3} ", data_novo_evento.ToString(),
                                             data_novo_evento.Millisecond.ToString(),
                                             (data_novo_evento - mLastDate).TotalMilliseconds.ToString(),
                                             texto);
             mLastDate = DateTime.Now;
-            return backup;
+            return linha;
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Sharp.Infra.Services
             try
             {
                 // Tenta salvar a string no arquivo
-                File.AppendAllText(mLogFile, s.ToString() + Environment.NewLine);
+                File.AppendAllText(mLogFile, s + Environment.NewLine);
             }
             catch (Exception) // Guarda o evento até que possa salvar
             {

@@ -115,9 +115,8 @@ namespace Sharp.Infra.Services
 
             public static string ToString(int value, int decplaces)
             {
-                var r = ToDouble(value, decplaces);
                 // Formats with exactly decplaces decimals, so 1234 with decplaces 2 gives "12.34".
-                return string.Format("{0:F" + decplaces + "}",r);
+                return string.Format("{0:F" + decplaces + "}", ToDouble(value, decplaces));
             }
 
             public static int FromString(string value, int decplaces)

@@ -140,14 +140,12 @@ namespace Sharp.Infra.View
                     else if (itemVal is IValueOptEdit)
                     {
 
-                        var v = (IValueOptEdit)itemVal;
-
-                        ConfigOptionControl(stk, v);
+                        ConfigOptionControl(stk, (IValueOptEdit)itemVal);
                     }
 
                     else if (itemVal.GetType() == typeof(StringLcdEdit))
                     {
-                        var tb = (StringLcdEdit)itemVal;
+                        var lcdEdit = (StringLcdEdit)itemVal;
 
 
                         var txb = new TextBox();
@@ -157,7 +155,7 @@ namespace Sharp.Infra.View
 
 
 
-                        ConfigTextbox(txb, tb);
+                        ConfigTextbox(txb, lcdEdit);
 
 
                         stk.Children.Add(txb);
@@ -201,25 +199,25 @@ namespace Sharp.Infra.View
         /// </summary>
         public static void ConfigGroupUi(DockPanel stk, GroupUiEdit g)
         {
-            var groupSpackPanel = new DockPanel();
+            var groupPanel = new DockPanel();
 
             if (g.Info != null && g.Info.Label != "")
             {
-                var gb = new GroupBox() { Header = new Label { Content = g.Info.Label }, Content = groupSpackPanel, Margin = new Thickness(0, 10, 0, 0) };
+                var gb = new GroupBox() { Header = new Label { Content = g.Info.Label }, Content = groupPanel, Margin = new Thickness(0, 10, 0, 0) };
                 stk.Children.Add(gb);
                 DockPanel.SetDock(gb, Dock.Top);
             }
             else
             {
-                groupSpackPanel.Margin = new Thickness(0, 10, 0, 0);
-                stk.Children.Add(groupSpackPanel);
-                DockPanel.SetDock(groupSpackPanel, Dock.Top);
+                groupPanel.Margin = new Thickness(0, 10, 0, 0);
+                stk.Children.Add(groupPanel);
+                DockPanel.SetDock(groupPanel, Dock.Top);
 
             }
 
 
 
-            Load(groupSpackPanel, g.Children);
+            Load(groupPanel, g.Children);
         }
 
         private static void ConfigOptionControl(DockPanel stk, IValueOptEdit v)
@@ -349,9 +347,7 @@ namespace Sharp.Infra.View
          
 
 
-            int ? counter;
-            
-            counter = null;
+            int? counter = null;
 
 
                 foreach (var op in v.Options)
@@ -445,31 +441,31 @@ namespace Sharp.Infra.View
             // panel does not add a second one.
             if (stk.Tag == null)
             {
-                var pare = stk.Parent;
+                var parent = stk.Parent;
 
-                if (pare != null && pare is UIElement)
+                if (parent != null && parent is UIElement)
                 {
-                    (pare as UIElement).KeyDown += (sender, e) =>
+                    (parent as UIElement).KeyDown += (sender, e) =>
                     {
-                        int firstIdx = 0;
+                        int newIndex = 0;
                         switch (e.Key)
                         {
                             case System.Windows.Input.Key.Up:
                                 {
-                                    firstIdx = lv.Items.IndexOf(lv.SelectedItem);
+                                    newIndex = lv.Items.IndexOf(lv.SelectedItem);
                                     // With no selection IndexOf gives -1, so Up picks the last item
                                     // and Down picks index 0.
-                                    if (firstIdx <= 0)
+                                    if (newIndex <= 0)
                                     {
-                                        firstIdx = lv.Items.Count - 1;
+                                        newIndex = lv.Items.Count - 1;
                                     }
                                     else
                                     {
-                                        firstIdx--;
+                                        newIndex--;
                                     }
 
 
-                                    lv.SelectedItem = lv.Items[firstIdx];
+                                    lv.SelectedItem = lv.Items[newIndex];
 
                                     break;
                                 }
@@ -477,12 +473,12 @@ namespace Sharp.Infra.View
                             case System.Windows.Input.Key.Down:
                                 {
 
-                                    firstIdx = lv.Items.IndexOf(lv.SelectedItem) + 1;
-                                    if (firstIdx >= lv.Items.Count)
+                                    newIndex = lv.Items.IndexOf(lv.SelectedItem) + 1;
+                                    if (newIndex >= lv.Items.Count)
                                     {
-                                        firstIdx = 0;
+                                        newIndex = 0;
                                     }
-                                    lv.SelectedItem = lv.Items[firstIdx];
+                                    lv.SelectedItem = lv.Items[newIndex];
 
                                     break;
                                 }

@@ -112,7 +112,7 @@ namespace Sharp.Infra.View {
 			}
         }
 		public static void ConfigCheckBoxes(DockPanel dock, ObjectPropertyPath model, IOptionsAttribute opt) {
-			foreach (var opts in opt.Options) {
+			foreach (var option in opt.Options) {
 				var chk = new CheckBox();
 				Binding bind = new Binding {
 					Mode = BindingMode.TwoWay,
@@ -121,10 +121,10 @@ namespace Sharp.Infra.View {
 					UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged
 				}
 				;
-				chk.Content = opts.DisplayMember;
+				chk.Content = option.DisplayMember;
 				// Each checkbox toggles its own option value, either inside a list or as a flag of
 				// an enum value.
-				bind.ConverterParameter = opts.Value;
+				bind.ConverterParameter = option.Value;
 				if (model.Value is IList) {
 					bind.Converter = new BoolToListConverter();
 				}
@@ -137,11 +137,10 @@ namespace Sharp.Infra.View {
 			}
         }
 		public static void ConfigRadioButton(DockPanel dock, ObjectPropertyPath model, IOptionsAttribute opt) {
-			int index = 0;
 			var mgn = new Thickness(5, 10, 5, 10);
-			foreach (var opts in opt.Options) {
-				var radio = new RadioButton() { Content = opts.DisplayMember, GroupName = model.GetHashCode().ToString(), Margin = mgn };
-				radio.Tag = opts;
+			foreach (var option in opt.Options) {
+				var radio = new RadioButton() { Content = option.DisplayMember, GroupName = model.GetHashCode().ToString(), Margin = mgn };
+				radio.Tag = option;
 				// The handler is attached before IsChecked is set, so the button that matches the
 				// current value writes that same value back.
 				radio.Checked += (sender, e) => {
@@ -151,7 +150,6 @@ namespace Sharp.Infra.View {
 				radio.IsChecked = ((radio.Tag as OptionDTO).Value.Equals(model.Value));
 				dock.Children.Add(radio);
 				DockPanel.SetDock(radio, Dock.Top);
-				index++;
 			}
 
 		}
@@ -177,10 +175,10 @@ namespace Sharp.Infra.View {
 		protected void ConfigRangeIntAsDecimalEditor(ObjectPropertyPath model, RangeIntAsDecimalAttribute r) {
 			switch (Type.GetTypeCode(r.OperandType)) {
 				case TypeCode.Byte:
-					ConfigTextbox<byte>(_currDock, (byte)r.Minimum, (byte)r.Maximum, model, (int)r.DecPlaces);
+					ConfigTextbox<byte>(_currDock, (byte)r.Minimum, (byte)r.Maximum, model, r.DecPlaces);
 					break;
 				case TypeCode.UInt16:
-					ConfigTextbox<ushort>(_currDock, (ushort)r.Minimum, (ushort)r.Maximum, model, (int)r.DecPlaces);
+					ConfigTextbox<ushort>(_currDock, (ushort)r.Minimum, (ushort)r.Maximum, model, r.DecPlaces);
 					break;
 				default:
 					throw new Exception("Tipo não definido");
@@ -219,7 +217,7 @@ namespace Sharp.Infra.View {
 
 		private ValInfo GetItemInfo(ObjectPropertyPath model) {
 			string label = null;
-			string unit = null;
+			string description = null;
 			string category = null;
 
 			foreach (var a in model.Attributes) {
@@ -229,10 +227,9 @@ namespace Sharp.Infra.View {
 				else if (a is System.ComponentModel.DataAnnotations.DisplayAttribute) {
 					label = (a as System.ComponentModel.DataAnnotations.DisplayAttribute).Name;
 					if (model.ObjValue is IEnumerable) {
-						var idx = model.Index;
 						// The Display name is a format string filled with the 1-based index, so
 						// "Item {0}" at index 0 becomes "Item 1".
-						label = string.Format(label, idx + 1);
+						label = string.Format(label, model.Index + 1);
 					}
 				}
 			}
@@ -240,7 +237,7 @@ namespace Sharp.Infra.View {
 				return null;
 			}
 
-			return new ValInfo(label, unit, category);
+			return new ValInfo(label, description, category);
 		}
 
 		private void ConfigTextbox(DockPanel dock, ObjectPropertyPath opp, StringLcdValidator sv) {
@@ -308,7 +305,7 @@ namespace Sharp.Infra.View {
 			Regex regex = null;
 			var epsilon = 1 / Math.Pow(10, decPlaces);
 
-			txb.TextChanged += ca;
+			txb.TextChanged += OnTextChanged;
 			// Minimum and Maximum must be set before Value, or the slider clamps the value to its
 			// default range.
 			sld.Minimum = (double)Services.Services.Converter.ByTypeCode(min, TypeCode.Double);
@@ -326,54 +323,54 @@ namespace Sharp.Infra.View {
 				sld.Maximum *= epsilon;
 				sld.TickFrequency = epsilon;
 			}
-            sld.ValueChanged += cb;
-			// This fires cb, which sets the text and runs ca, so the regex must already exist at
-			// this point.
+            sld.ValueChanged += OnSliderValueChanged;
+			// This fires OnSliderValueChanged, which sets the text and runs OnTextChanged, so the
+			// regex must already exist at this point.
 			sld.Value = (double)Services.Services.Converter.ByTypeCode(opp.Value, TypeCode.Double) * epsilon;
 			txb.Text = sld.Value.ToString();
-			void bx(string message) {
+			void ShowError(string message) {
 				errTxb.Text = message;
 				txb.BorderBrush = new SolidColorBrush(Colors.Red);
 				txb.BorderThickness = new Thickness(1);
 			}
-			void bz() {
+			void ClearError() {
 				errTxb.Text = "";
 				txb.ClearValue(Control.BorderBrushProperty);
 				txb.ClearValue(Control.BorderThicknessProperty);
 			}
-			void ca(object sender, TextChangedEventArgs e) {
+			void OnTextChanged(object sender, TextChangedEventArgs e) {
 				if (!regex.IsMatch(txb.Text)) {
-					bx("Somente números");
+					ShowError("Somente números");
 					return;
 				}
 
 				// Comma or dot is the decimal separator, whatever the culture.
-				if (!double.TryParse(txb.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double dv)) {
-					bx("Valor inválido");
+				if (!double.TryParse(txb.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double value)) {
+					ShowError("Valor inválido");
 					return;
 				}
 
-                if (dv < sld.Minimum || dv > sld.Maximum) {
-					bx(string.Format("Valor deve estar entre {0} e {1}", sld.Minimum, sld.Maximum));
+                if (value < sld.Minimum || value > sld.Maximum) {
+					ShowError(string.Format("Valor deve estar entre {0} e {1}", sld.Minimum, sld.Maximum));
 					return;
 				}
 
-				bz();
+				ClearError();
                 // Moving the slider only on a real difference keeps slider and text from feeding
                 // each other in a loop.
-                if (Math.Abs(sld.Value - dv) > epsilon / 2) {
-					sld.Value = dv;
+                if (Math.Abs(sld.Value - value) > epsilon / 2) {
+					sld.Value = value;
 				}
 
 				// Turns the display value back into stored units, e.g. 12.3 / 0.1 = 123.
-				dv /= epsilon;
+				value /= epsilon;
 
-				opp.Value = Services.Services.Converter.ByTypeCode<T>(dv);
+				opp.Value = Services.Services.Converter.ByTypeCode<T>(value);
 			}
-            void cb(object sender, RoutedPropertyChangedEventArgs<double> e) {
-				var tv = sld.Value.ToString();
-				if (!tv.Equals(txb.Text)) {
-					txb.Text = tv;
+            void OnSliderValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e) {
+				var text = sld.Value.ToString();
+				if (!text.Equals(txb.Text)) {
+					txb.Text = text;
 				}
 			}
 			stk.Children.Add(txb);

@@ -31,18 +31,17 @@ namespace Sharp.Infra.View
         protected void UpdateSelecteds()
         {
             // A new query each call makes the list view rebind and show the current selection.
-            var ss = _options.Where(x => x.IsSelected);
-            lsbSelected.ItemsSource = ss;
+            lsbSelected.ItemsSource = _options.Where(x => x.IsSelected);
 
-            var result = from wff in _options
-                         where wff.IsSelected
-                         select wff.Value;
+            var selectedValues = from option in _options
+                                 where option.IsSelected
+                                 select option.Value;
             // Refilled in place so the caller's list keeps its reference and holds the selected
             // values in option order.
             _result.Clear();
-            foreach (var r in result)
+            foreach (var value in selectedValues)
             {
-                _result.Add(r);
+                _result.Add(value);
             }
         }
 

@@ -102,10 +102,10 @@ namespace Sharp.Infra.ViewModelHelpers
         /// </summary>
         protected bool SetDisplayProperty<T2>(ref T2 storage, T2 value, [CallerMemberName] string propertyName = null)
         {
-            var r = SetProperty(ref storage, value, propertyName);
-            if (r)
+            var changed = SetProperty(ref storage, value, propertyName);
+            if (changed)
                 OnDisplayMemberPropertyChanged();
-            return r;
+            return changed;
         }
 
         public virtual void RefreshDisplay()

@@ -255,9 +255,9 @@ namespace Sharp.Infra.ViewModelHelpers
 
             if (this.GetType() != obj.GetType()) return false;
 
-            var bpvivm_obj = (PropertyViewModel)obj;
+            var other = (PropertyViewModel)obj;
 
-            return this.ObjPropPath.Equals(bpvivm_obj.ObjPropPath);
+            return this.ObjPropPath.Equals(other.ObjPropPath);
         }
 
         #endregion

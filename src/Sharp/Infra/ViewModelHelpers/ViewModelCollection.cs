@@ -23,7 +23,7 @@ namespace Sharp.Infra.ViewModelHelpers
 
         public ViewModelCollection(Tl col)
         {
-            _modelList = (IList<Tm>) col;
+            _modelList = col;
             SyncVmList();
         }
 
@@ -85,16 +85,16 @@ namespace Sharp.Infra.ViewModelHelpers
         /// </summary>
         public bool Remove(Tvm item)
         {
-            var b1 = _modelList.Remove(item.Model); // Retorna valor indicando sucesso ou falha
-            var b2 = base.Remove(item);
-            if (b1 != b2)
+            var removedFromModels = _modelList.Remove(item.Model); // Retorna valor indicando sucesso ou falha
+            var removedFromViewModels = base.Remove(item);
+            if (removedFromModels != removedFromViewModels)
             {
-                if (b1)
+                if (removedFromModels)
                     throw new ArgumentException("Unsync lists: the viewmodel list haven't the item");
                 throw new ArgumentException("Unsync lists: the model list haven't the item");
             }
 
-            return b1;
+            return removedFromModels;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Sharp.Infra.ViewModelHelpers
         List<ExchangeValue> _exLst = new List<ExchangeValue>();
 
         
-        #region Exchagengig data to this type
+        #region Exchanging data to this type
 
         /// <summary>
         /// A single callback that both reads and writes the property. A non-null value is written
@@ -69,7 +69,7 @@ namespace Sharp.Infra.ViewModelHelpers
                 itemsEditor.Add(CreateItemEditor(model));
             else
             {
-                var _lst = new List<ItemUiEdit>();
+                var children = new List<ItemUiEdit>();
                 // Cria editor para cada item dentro do sub-nivel
                 foreach (var pi in model.Value.GetType().GetProperties())
                     if (Services.Services.IsCollectionProperty(pi))
@@ -81,16 +81,16 @@ namespace Sharp.Infra.ViewModelHelpers
                         while (e.MoveNext())
                         {
                             var opp = new ObjectPropertyPath(model.Value,pi.Name,count++);
-                            CreateEditor(opp, _lst);
+                            CreateEditor(opp, children);
                         }
                     }
                     else
                     {
                         var opp = new ObjectPropertyPath(model.Value, pi.Name);
-                        CreateEditor(opp, _lst);
+                        CreateEditor(opp, children);
                     }
 
-                var items = _lst.ToArray();
+                var items = children.ToArray();
                 var propDescription = CreateItemInfo(model);
                 itemsEditor.Add(new GroupUiEdit(propDescription, items));
             }
@@ -116,8 +116,7 @@ namespace Sharp.Infra.ViewModelHelpers
                         // If it is a collection than the Display.Name attribute can request the item number
                         if (model.ObjValue is System.Collections.IEnumerable)
                         {
-                            var x = model.Index;
-                            caption = string.Format(caption, x + 1);
+                            caption = string.Format(caption, model.Index + 1);
                         }
                     }
             return new ValInfo(caption, description, category);
@@ -129,8 +128,7 @@ namespace Sharp.Infra.ViewModelHelpers
         /// </summary>
         private ValUiEdit CreateItemEditor(ObjectPropertyPath model)
         {
-            var mdlInfo = model.Info;
-            var convert = new ExchangeValue(model);
+            var exchange = new ExchangeValue(model);
 
             IValEdit vedit = null;
 
@@ -139,12 +137,12 @@ namespace Sharp.Infra.ViewModelHelpers
                 if (a.GetType() == typeof(CustomRangeAttribute))
                 {
                     var r = a as CustomRangeAttribute;
-                    vedit = new RangeEdit(r.OperandType, r.Minimum, r.Maximum, new ExchangeData(convert.Exchange));
+                    vedit = new RangeEdit(r.OperandType, r.Minimum, r.Maximum, new ExchangeData(exchange.Exchange));
                 }
                 else if (a.GetType() == typeof(RangeIntAsDecimalAttribute))
                 {
                     var r = a as RangeIntAsDecimalAttribute;
-                    vedit = new RangeIntAsDecimaEdit(r.OperandType, r.Minimum, r.Maximum,r.DecPlaces, new ExchangeData(convert.Exchange));
+                    vedit = new RangeIntAsDecimaEdit(r.OperandType, r.Minimum, r.Maximum,r.DecPlaces, new ExchangeData(exchange.Exchange));
                 }
                 else if (a.GetType() == typeof(OptionsAttribute))
                 {
@@ -153,18 +151,18 @@ namespace Sharp.Infra.ViewModelHelpers
                     {
                         case TypeCode.Boolean:
                             vedit = new OptNumEdit<bool>(false,true , r.Options,
-                                new ExchangeData(convert.Exchange));
+                                new ExchangeData(exchange.Exchange));
                             break;
                         case TypeCode.Byte:
                             vedit = new OptNumEdit<byte>((byte)r.Minimum,(byte) r.Maximum, r.Options,
-                                new ExchangeData(convert.Exchange));
+                                new ExchangeData(exchange.Exchange));
                             break;
                     }
                 }
                 else if (a.GetType() == typeof(StringLcdAttribute))
                 {
                     var sla = a as StringLcdAttribute;
-                    vedit = new StringLcdEdit(sla.Validator, new ExchangeData(convert.Exchange));
+                    vedit = new StringLcdEdit(sla.Validator, new ExchangeData(exchange.Exchange));
                 }
                 
             if (vedit == null)
@@ -177,7 +175,7 @@ namespace Sharp.Infra.ViewModelHelpers
 
             var item_info = new ValUiEdit(vedit,prop_info);
             // Kept alive for the editor's lifetime with the exchange delegate it wraps.
-            _exLst.Add(convert);
+            _exLst.Add(exchange);
             return item_info;
         }
 
