@@ -31,13 +31,13 @@ namespace Infra.Service
             if (placa.Length != 8)
                 throw new Exception("A placa deve conter 8 caracteres");
 
-            var prefixo       = placa.Left(3);
-            var separador     = placa.Substring(3, 1);
-            var sufixo        = placa.Right(4);
-            var numeroUm      = sufixo.Substring(0, 1);
+            var prefixo    = placa.Left(3);
+            var separador  = placa.Substring(3, 1);
+            var sufixo     = placa.Right(4);
+            var numeroUm   = sufixo.Substring(0, 1);
             var numeroOuLetra = sufixo.Substring(1, 1);
-            var numeroDois    = sufixo.Substring(2, 1);
-            var numeroTres    = sufixo.Substring(3, 1);
+            var numeroDois = sufixo.Substring(2, 1);
+            var numeroTres = sufixo.Substring(3, 1);
 
             if (!prefixo.IsUpperCaseLetters())
                 throw new Exception("Prefixo da placa incorreto (utilize letras maiúsculas)");
